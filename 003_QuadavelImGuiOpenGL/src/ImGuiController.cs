@@ -1,0 +1,624 @@
+using System.Diagnostics;
+using System.Numerics;
+using Quadavel.Meta;
+using Quadavel.OpenGL;
+using Silk.NET.Input;
+using Silk.NET.Maths;
+using Silk.NET.OpenGL;
+using Silk.NET.Windowing;
+
+namespace Quadavel.ImGuiOpenGL;
+
+/// Manages and renders an ImGui implementation using Silk.Net.OpenGL
+public sealed partial class ImGuiController : IDisposable
+{
+    #region Fields
+    private readonly IKeyboard? _keyboard;
+    private readonly IMouse? _mouse;
+    private readonly IView? _view;
+    private readonly IInputContext _input;
+    private readonly nint _resetRenderStateCallbackPtr;
+    private readonly Silk.NET.Core.Contexts.IGLContext? _mainGlContext;
+    private readonly bool _isGlfwBackend;
+    private readonly Silk.NET.Core.RawImage? _viewportIcon;
+    private readonly nint _mainWindowHwnd;
+
+    // The API's needed to manage viewports
+    private readonly ViewportAction _platformCreateWindow;
+    private readonly ViewportAction _platformDestroyWindow;
+    private readonly ViewportAction _platformShowWindow;
+    private readonly ViewportPosAction _platformSetWindowPos;
+    private readonly ViewportPosFunc _platformGetWindowPos;
+    private readonly ViewportPosAction _platformSetWindowSize;
+    private readonly ViewportPosFunc _platformGetWindowSize;
+    private readonly ViewportAction _platformSetWindowFocus;
+    private readonly ViewportBoolFunc _platformGetWindowFocus;
+    private readonly ViewportBoolFunc _platformGetWindowMinimized;
+    private readonly ViewportTitleAction _platformSetWindowTitle;
+    private readonly ViewportRenderAction _rendererRenderWindow;
+    private readonly ViewportRenderAction _platformSwapBuffers;
+
+    private bool _viewportsEnabled;
+
+    private GL _gl;
+    private Quadavel.OpenGL.Device _device;
+    private Quadavel.OpenGL.Shader? _shader;
+
+    private int _attribLocationProjMtx;
+    private int _attribLocationTex;
+    private int _attribLocationVtxPos;
+    private int _attribLocationVtxUv;
+    private int _attribLocationVtxColor;
+
+    private uint _vboHandle;
+    private uint _elementsHandle;
+    private uint _vertexArrayObject;
+
+    private int _windowWidth;
+    private int _windowHeight;
+    private Vector2D<int> _framebufferSize;
+
+    private ImGuiIOPtr? _io;
+    /// <summary>
+    /// True between NewFrame and the matching Render; this flag stops NewFrame from being called
+    /// twice.
+    /// </summary>
+    private bool _inFrame;
+    private bool _uiSnapshotsEnabled;
+    private bool _disposed;
+
+    private readonly Dictionary<nint, ImDrawCallback> _cbCache;
+    private readonly ImDrawCallback _resetRenderStateCallback;
+    /// <summary>
+    /// This queue is filled by KeyChar events and drained in SyncKeyboardInputWithImGui.
+    /// </summary>
+    private readonly Queue<char> _pressedChars;
+
+    /// <summary>
+    /// The IO pointer is cached on first read from whichever context is current at that moment, so
+    /// the first read must happen while Context is current.
+    /// </summary>
+    private ImGuiIOPtr Io => _io ??= ImGui.GetIO();
+    #endregion
+
+    #region Public
+    public nint Context { get; private set; }
+
+    public UiFrameSnapshot? UiSnapshot { get; private set; }
+
+    public event Action<ImGuiViewportPtr>? ViewportDestroying;
+    #endregion
+
+    #region Public Methods
+    /// Tears down the ImGui context owned by this controller and releases
+    /// its native resources. Safe to call multiple times — subsequent calls
+    /// are no-ops. The controller instance must not be used after Dispose.
+    public void Dispose()
+    {
+        // Re-entrancy guard.
+        if (_disposed) return;
+        _disposed = true;
+
+        nint prevCtx = ImGui.GetCurrentContext();
+
+        // All ImGui calls below act on the current context, so this controller's context must be
+        // current first.
+        MakeCurrent();
+
+        try
+        {
+            if (_view is not null)
+            {
+                _view.Resize -= WindowResized;
+            }
+
+            if (_keyboard is not null)
+            {
+                _keyboard.KeyChar -= OnKeyChar;
+                _keyboard.KeyDown -= OnKeyDown;
+                _keyboard.KeyUp -= OnKeyUp;
+            }
+
+            if (_mouse is not null)
+            {
+                _mouse.MouseMove -= OnMouseMoved;
+                _mouse.MouseDown -= OnMouseDown;
+                _mouse.MouseUp -= OnMouseUp;
+                _mouse.Scroll -= OnMouseScroll;
+            }
+
+            _gl.DeleteBuffer(_vboHandle);
+            _gl.DeleteBuffer(_elementsHandle);
+            _gl.DeleteVertexArray(_vertexArrayObject);
+
+            _shader?.Dispose();
+
+            ClearMonitors();
+            // Only textures with a RefCount of exactly 1 are deleted here. Textures with any other
+            // count are left in place.
+            foreach (ImTextureDataPtr tex in ImGui.GetPlatformIO().Textures)
+            {
+                if (tex.RefCount == 1)
+                {
+                    DestroyTexture(in tex);
+                }
+            }
+
+            if (_viewportsEnabled)
+                ImGui.DestroyPlatformWindows();
+            ImGui.Shutdown();
+        }
+        finally
+        {
+            // If the user was sitting inside a different ImGui context
+            // (multiple controllers rendering into the same window), put
+            // that back. Otherwise leave the "no current context" state
+            // ImGui.Shutdown produced.
+            if (prevCtx != Context)
+            {
+                ImGui.SetCurrentContext(prevCtx);
+            }
+        }
+    }
+
+    /// Starts a new Dear ImGui frame unless one is already in progress.
+    public void BeginFrame()
+    {
+        // Calling this again while a frame is open does nothing.
+        if (_inFrame) return;
+        ImGui.NewFrame();
+        _inFrame = true;
+    }
+
+    public void MakeCurrent()
+    {
+        ImGui.SetCurrentContext(Context);
+    }
+
+    #region Update / Render
+
+    /// <summary>
+    /// Updates ImGui input and IO configuration state.
+    /// </summary>
+    public void Update(float deltaSeconds)
+    {
+        if (_inFrame)
+        {
+            CaptureUiSnapshot();
+            ImGui.Render();
+            if (_viewportsEnabled)
+                ImGui.UpdatePlatformWindows();
+        }
+
+        SetPerFrameImGuiData(deltaSeconds);
+        SyncKeyboardInputWithImGui();
+
+        _inFrame = true;
+        ImGui.NewFrame();
+        if (_uiSnapshotsEnabled) UiSnapshotCapture.Begin();
+    }
+
+    /// Renders the ImGui draw list to the window. Does NOT swap buffers; the
+    /// caller handles presentation.
+    public void Render()
+    {
+        if (_inFrame)
+        {
+            _inFrame = false;
+            CaptureUiSnapshot();
+            ImGui.Render();
+            RenderDrawData(ImGui.GetDrawData());
+            // Secondary viewports are drawn after the main draw data, using the same GL objects.
+            RenderSecondaryViewports();
+        }
+
+        // This runs on every call, even when no frame was open.
+        UpdateImGuiMouseState();
+    }
+    #endregion
+    #endregion
+
+    #region Private
+
+    private void CaptureUiSnapshot()
+    {
+        if (_uiSnapshotsEnabled) UiSnapshot = UiSnapshotCapture.Capture();
+    }
+
+    private void RenderSecondaryViewports()
+    {
+        if (!_viewportsEnabled)
+            return;
+
+        // RenderPlatformWindowsDefault makes each secondary window's context current in turn. The
+        // main context must be made current again afterwards, or later GL calls would go to the
+        // last secondary window.
+        ImGui.UpdatePlatformWindows();
+        ImGui.RenderPlatformWindowsDefault();
+        _mainGlContext?.MakeCurrent();
+    }
+
+    private unsafe void UpdateTexture(in ImTextureDataPtr tex)
+    {
+        if (tex.Status == ImTextureStatus.WantCreate)
+        {
+            Debug.Assert(tex.TexID == 0u && tex.BackendUserData == IntPtr.Zero);
+            Debug.Assert(tex.Format == ImTextureFormat.RGBA32);
+            nint pixels = tex.GetPixels();
+
+            _gl.GetInteger(GLEnum.TextureBinding2D, out int lastTexture);
+
+            _gl.GenTextures(1, out uint texID);
+            _gl.BindTexture(TextureTarget.Texture2D, texID);
+            _gl.TexParameter(TextureTarget.Texture2D, TextureParameterName.TextureMinFilter, (int)GLEnum.Linear);
+            _gl.TexParameter(TextureTarget.Texture2D, TextureParameterName.TextureMagFilter, (int)GLEnum.Linear);
+            _gl.TexParameter(TextureTarget.Texture2D, TextureParameterName.TextureWrapS, (int)GLEnum.ClampToEdge);
+            _gl.TexParameter(TextureTarget.Texture2D, TextureParameterName.TextureWrapT, (int)GLEnum.ClampToEdge);
+            _gl.PixelStore(PixelStoreParameter.UnpackRowLength, 0);
+            _gl.TexImage2D(TextureTarget.Texture2D, 0, InternalFormat.Rgba, (uint)tex.Width, (uint)tex.Height, 0, PixelFormat.Rgba, PixelType.UnsignedByte, pixels.ToPointer());
+
+            tex.SetTexID(texID);
+            tex.SetStatus(ImTextureStatus.Ok);
+
+            _gl.BindTexture(TextureTarget.Texture2D, (uint)lastTexture);
+        }
+        else if (tex.Status == ImTextureStatus.WantUpdates)
+        {
+            _gl.GetInteger(GLEnum.TextureBinding2D, out int lastTexture);
+            uint texId = tex.TexID;
+            _gl.BindTexture(TextureTarget.Texture2D, texId);
+            // Sub-rectangles are read from the full texture image, so each source row is tex.Width
+            // pixels apart. For example, with a width of 512 and a 16x8 rect at (100,40), each row
+            // starts 512 pixels after the one before it, beginning at GetPixelsAt(100,40).
+            _gl.PixelStore(PixelStoreParameter.UnpackRowLength, tex.Width);
+
+            foreach (ImTextureRectPtr r in tex.Updates)
+            {
+                nint pixels = tex.GetPixelsAt(r.X, r.Y);
+                _gl.TexSubImage2D(GLEnum.Texture2D, 0, r.X, r.Y, (uint)r.W, (uint)r.H, PixelFormat.Rgba, PixelType.UnsignedByte, pixels.ToPointer());
+            }
+
+            // The row length goes back to 0 (tightly packed) so later uploads in this context are
+            // not read with a stale stride.
+            _gl.PixelStore(PixelStoreParameter.UnpackRowLength, 0);
+            tex.SetStatus(ImTextureStatus.Ok);
+            _gl.BindTexture(TextureTarget.Texture2D, (uint)lastTexture);
+        }
+        else if (tex.Status == ImTextureStatus.WantDestroy && tex.UnusedFrames > 1)
+        {
+            DestroyTexture(in tex);
+        }
+    }
+
+    private void DestroyTexture(in ImTextureDataPtr tex)
+    {
+        uint texID = tex.TexID;
+        _gl.DeleteTexture(texID);
+        // Clearing TexID and setting Destroyed tells ImGui that the GL name is gone. ImGui must
+        // not sample it again.
+        tex.SetTexID(0);
+        tex.SetStatus(ImTextureStatus.Destroyed);
+    }
+
+    private void SyncKeyboardInputWithImGui()
+    {
+        ImGuiIOPtr io = ImGui.GetIO();
+        // Characters queued by OnKeyChar are handed to ImGui in arrival order, once per frame
+        // before NewFrame. Because they are UTF-16 units, a surrogate pair stays in sequence.
+        for (; ;)
+        {
+            if (!_pressedChars.TryDequeue(out char c))
+            {
+                break;
+            }
+            io.AddInputCharacterUTF16(c);
+        }
+    }
+
+    private void ApplyCursorToSecondaryViewports(Silk.NET.Input.StandardCursor? stdCursor)
+    {
+        if (!_viewportsEnabled)
+            return;
+
+        foreach (ImGuiViewportPtr viewportPtr in ImGui.GetPlatformIO().Viewports)
+        {
+            // Viewports without a window or mouse are skipped.
+            Silk.NET.Input.IMouse? mouse = ImGuiViewportWindow.Resolve(viewportPtr)?.Mouse;
+            if (mouse is null)
+            {
+                continue;
+            }
+
+            Silk.NET.Input.ICursor cursor = mouse.Cursor;
+            // A null cursor, meaning there is no standard shape for the ImGui cursor, hides the
+            // pointer in every secondary window.
+            if (stdCursor is { } std)
+            {
+                mouse.SetStandardCursor(std);
+                cursor.CursorMode = CursorMode.Normal;
+            }
+            else
+            {
+                cursor.CursorMode = CursorMode.Hidden;
+            }
+        }
+    }
+
+    /// Creates the OpenGL Device Objects [Shader, VBO, VAO, FBO]
+    private void CreateDeviceObjects()
+    {
+        // Backup GL state
+        _gl.GetInteger(GLEnum.TextureBinding2D, out int lastTexture);
+        // GL bindings are saved here and restored below, so creating the shader and buffers leaves
+        // the host's texture, array buffer and VAO bindings unchanged.
+        _gl.GetInteger(GLEnum.ArrayBufferBinding, out int lastArrayBuffer);
+        _gl.GetInteger(GLEnum.VertexArrayBinding, out int lastVertexArray);
+
+        _device = new Device(_gl);
+
+        _shader = _device.CreateShader(
+            /*VS:*/
+            $$"""
+              #version 330
+              precision highp float;
+              layout (location = 0) in vec2 Position;
+              layout (location = 1) in vec2 UV;
+              layout (location = 2) in vec4 Color;
+              uniform mat4 ProjMtx;
+              out vec2 Frag_UV;
+              out vec4 Frag_Color;
+              void main()
+              {
+                  Frag_UV = UV;
+                  Frag_Color = Color;
+                  gl_Position = ProjMtx * vec4(Position.xy,0,1);
+              }
+              """,
+            /*FS:*/
+            $$"""
+              #version 330
+              precision mediump float;
+              in vec2 Frag_UV;
+              in vec4 Frag_Color;
+              uniform sampler2D Texture;
+              layout (location = 0) out vec4 Out_Color;
+              void main()
+              {
+                  Out_Color = Frag_Color * texture(Texture, Frag_UV.st);
+              }
+              """
+        );
+
+        _attribLocationTex = _shader.GetUniformLocation("Texture");
+        _attribLocationProjMtx = _shader.GetUniformLocation("ProjMtx");
+        _attribLocationVtxPos = _shader.GetAttribLocation("Position");
+        _attribLocationVtxUv = _shader.GetAttribLocation("UV");
+        _attribLocationVtxColor = _shader.GetAttribLocation("Color");
+
+        _vboHandle = _gl.GenBuffer();
+        _elementsHandle = _gl.GenBuffer();
+        
+        // Restore modified GL state
+        _gl.BindTexture(TextureTarget.Texture2D, (uint)lastTexture);
+        _gl.BindBuffer(BufferTargetARB.ArrayBuffer, (uint)lastArrayBuffer);
+        _gl.BindVertexArray((uint)lastVertexArray);
+
+        Util.CheckGlError(_gl, "End of ImGui setup");
+    }
+
+    private void OnKeyDown(IKeyboard kb, Key key, int scanCode)
+    {
+        ImGuiKey imgui_key = Convert.ToImguiKeyOrNone(key);
+        if ((int)imgui_key != 0) // 0 == ImGuiKey.None
+        {
+            Io.AddKeyEvent(imgui_key, true);
+            // ImGui also needs the Mod_ keys set for shortcuts, so pressing either physical Shift,
+            // Ctrl or Alt updates the matching modifier as well.
+            AddAnyModKeyEvents(imgui_key, true);
+        }
+    }
+
+    private void OnKeyUp(IKeyboard kb, Key key, int scanCode)
+    {
+        ImGuiKey imgui_key = Convert.ToImguiKeyOrNone(key);
+        if ((int)imgui_key != 0) // 0 == ImGuiKey.None
+        {
+            Io.AddKeyEvent(imgui_key, false);
+            AddAnyModKeyEvents(imgui_key, false);
+        }
+    }
+    private void AddAnyModKeyEvents(ImGuiKey key, bool down)
+    {
+        switch (key)
+        {
+            case ImGuiKey.LeftShift:
+            case ImGuiKey.RightShift:
+                Io.AddKeyEvent(ImGuiKey.Mod_Shift, down);
+                break;
+            case ImGuiKey.LeftCtrl:
+            case ImGuiKey.RightCtrl:
+                Io.AddKeyEvent(ImGuiKey.Mod_Ctrl, down);
+                break;
+            case ImGuiKey.RightAlt:
+            case ImGuiKey.LeftAlt:
+                Io.AddKeyEvent(ImGuiKey.Mod_Alt, down);
+                break;
+        }
+    }
+
+    /// Handles specifically keyboard characters
+    private void OnKeyChar(IKeyboard kb, char ch)
+    {
+        _pressedChars.Enqueue(ch);
+    }
+
+    private void OnMouseMoved(IMouse mouse, System.Numerics.Vector2 vec)
+    {
+        // Only events from this controller's own mouse are forwarded.
+        if (mouse != _mouse)
+        {
+            return;
+        }
+
+        // With viewports enabled, ImGui expects mouse positions in screen coordinates, so the
+        // window position is added. For example, a window at (200,100) with the cursor at (10,20)
+        // gives (210,120).
+        if (Io.ConfigFlags.HasFlag(ImGuiConfigFlags.ViewportsEnable) && _view is Silk.NET.Windowing.IWindow glfwWindow)
+            vec += new Vector2((float)glfwWindow.Position.X, (float)glfwWindow.Position.Y);
+
+        Io.AddMousePosEvent(vec.X, vec.Y);
+    }
+
+    private void OnMouseDown(IMouse mouse, MouseButton btn)
+    {
+        if (mouse != _mouse)
+        {
+            return;
+        }
+
+        // The Silk.NET MouseButton value is passed straight through as the ImGui button index.
+        Io.AddMouseButtonEvent((int)btn, true);
+    }
+
+    private void OnMouseUp(IMouse mouse, MouseButton btn)
+    {
+        if (mouse != _mouse)
+        {
+            return;
+        }
+
+        Io.AddMouseButtonEvent((int)btn, false);
+    }
+
+    private void OnMouseScroll(IMouse mouse, ScrollWheel wheel)
+    {
+        if (mouse != _mouse)
+        {
+            return;
+        }
+
+        Io.AddMouseWheelEvent(wheel.X, wheel.Y);
+    }
+
+    /// Tracks the window and framebuffer size after the window is resized.
+    private void WindowResized(Vector2D<int> size)
+    {
+        _windowWidth = size.X;
+        _windowHeight = size.Y;
+
+        if (_view != null)
+            _framebufferSize = _view.FramebufferSize;
+    }
+    #endregion
+
+
+    #region ImGui platform windows
+    /// Creates a native platform window owned by ImGui's multi-viewport
+    /// system, sharing the main GL context.
+    private void CreateViewportWindow(ImGuiViewportPtr vp)
+        => new ImGuiViewportWindow(vp, _mainGlContext, _isGlfwBackend, _viewportIcon, _mainWindowHwnd);
+
+    /// Destroys an ImGui-owned viewport window and clears the back-reference
+    /// slots on ImGuiViewport so the engine doesn't double-free them later.
+    private void DestroyViewportWindow(ImGuiViewportPtr vp)
+    {
+        // Subscribers are told before the window is disposed, so they can still reach it.
+        ViewportDestroying?.Invoke(vp);
+
+        ImGuiViewportWindow.Resolve(vp)?.Dispose();
+        vp.PlatformUserData = IntPtr.Zero;
+        vp.PlatformHandle = IntPtr.Zero;
+    }
+
+    private void ShowViewportWindow(ImGuiViewportPtr vp)
+        => ImGuiViewportWindow.Resolve(vp)?.Show();
+
+    private void SetViewportWindowPos(ImGuiViewportPtr vp, Quadavel.Common.Numerics.Vec2 pos)
+        => ImGuiViewportWindow.Resolve(vp)?.SetPos(pos);
+
+    private unsafe void GetViewportWindowPos(ImGuiViewportPtr vp, Quadavel.Common.Numerics.Vec2* result)
+        => *result = ImGuiViewportWindow.Resolve(vp)?.GetPos()
+                     ?? (_view is Silk.NET.Windowing.IWindow main
+                         ? new Quadavel.Common.Numerics.Vec2(main.Position.X, main.Position.Y)
+                         : default);
+
+    private void SetViewportWindowSize(ImGuiViewportPtr vp, Quadavel.Common.Numerics.Vec2 size)
+        => ImGuiViewportWindow.Resolve(vp)?.SetSize(size);
+
+    private unsafe void GetViewportWindowSize(ImGuiViewportPtr vp, Quadavel.Common.Numerics.Vec2* result)
+        => *result = ImGuiViewportWindow.Resolve(vp)?.GetSize()
+                     ?? new Quadavel.Common.Numerics.Vec2(_windowWidth, _windowHeight);
+
+    private void SetViewportWindowFocus(ImGuiViewportPtr vp)
+        => ImGuiViewportWindow.Resolve(vp)?.SetFocus();
+
+    private byte GetViewportWindowFocus(ImGuiViewportPtr vp)
+        => BoolToByte(ImGuiViewportWindow.Resolve(vp)?.IsFocused ?? false);
+
+    private byte GetViewportWindowMinimized(ImGuiViewportPtr vp)
+        => BoolToByte(ImGuiViewportWindow.Resolve(vp)?.IsMinimized ?? false);
+
+    private void SetViewportWindowTitle(ImGuiViewportPtr vp, nint titlePtr)
+    {
+        // If the title cannot be read, the window gets an empty title.
+        string title = Convert.PtrToUtf8String(titlePtr) ?? string.Empty;
+        ImGuiViewportWindow.Resolve(vp)?.SetTitle(title);
+    }
+
+    /// Renders ImGui's draw data into the secondary viewport's framebuffer.
+    /// Clears the framebuffer first unless the viewport asked for a passthrough
+    /// (NoRendererClear).
+    private void RenderViewportWindow(ImGuiViewportPtr vp, nint renderArg)
+    {
+        ImGuiViewportWindow? viewport = ImGuiViewportWindow.Resolve(vp);
+        if (viewport is null)
+        {
+            return;
+        }
+
+        // This window's context must be current before the clear and the draw, or they would land
+        // in another window.
+        viewport.MakeCurrent();
+        if (!vp.Flags.HasFlag(ImGuiViewportFlags.NoRendererClear))
+        {
+            _gl.ClearColor(0, 0, 0, 1);
+            _gl.Clear((uint)GLEnum.ColorBufferBit);
+        }
+        RenderDrawData(vp.DrawData);
+    }
+
+    private void SwapViewportWindowBuffers(ImGuiViewportPtr vp, nint renderArg)
+    {
+        ImGuiViewportWindow.Resolve(vp)?.SwapBuffers();
+    }
+    #endregion
+
+    #region ImGuiController(Context context) Helpers
+    /// <summary>
+    /// ImGui cursors with no mapping here, including None, return null. A null result makes
+    /// secondary windows hide the pointer.
+    /// </summary>
+    private static StandardCursor? GetStandardCursorOrDefaultFrom(ImGuiMouseCursor cursor) =>
+        cursor switch
+        {
+            ImGuiMouseCursor.Arrow => StandardCursor.Default,
+            ImGuiMouseCursor.TextInput => StandardCursor.IBeam,
+            ImGuiMouseCursor.ResizeAll => StandardCursor.ResizeAll,
+            ImGuiMouseCursor.ResizeNS => StandardCursor.VResize,
+            ImGuiMouseCursor.ResizeEW => StandardCursor.HResize,
+            ImGuiMouseCursor.ResizeNESW => StandardCursor.NeswResize,
+            ImGuiMouseCursor.ResizeNWSE => StandardCursor.NwseResize,
+            ImGuiMouseCursor.Hand => StandardCursor.Hand,
+            ImGuiMouseCursor.NotAllowed => StandardCursor.NotAllowed,
+            _ => null
+        };
+
+    #endregion
+
+    #region C# boilerplate
+    /// <summary>
+    /// ImGui platform callbacks return booleans as the bytes 1 and 0.
+    /// </summary>
+    private static byte BoolToByte(bool value) => value ? (byte)1 : (byte)0;
+    #endregion
+}

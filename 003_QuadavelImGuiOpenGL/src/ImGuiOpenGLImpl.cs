@@ -1,0 +1,33 @@
+using System.Runtime.InteropServices;
+using Quadavel.Common.Numerics;
+using Quadavel.ImGui;
+
+namespace Quadavel.ImGuiOpenGL
+{
+    /// <summary>
+    /// Cdecl to match the native ImGui platform callbacks.
+    /// </summary>
+    [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
+    internal delegate void ViewportAction(ImGuiViewportPtr vp);
+
+    /// <summary>
+    /// Returns byte because the native bool is one byte.
+    /// </summary>
+    [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
+    internal delegate byte ViewportBoolFunc(ImGuiViewportPtr vp);
+
+    [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
+    internal delegate void ViewportPosAction(ImGuiViewportPtr vp, Vec2 pos);
+
+    /// <summary>
+    /// Writes its result through the pointer instead of returning the struct.
+    /// </summary>
+    [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
+    internal unsafe delegate void ViewportPosFunc(ImGuiViewportPtr vp, Vec2* result);
+
+    [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
+    internal delegate void ViewportRenderAction(ImGuiViewportPtr vp, nint renderArg);
+
+    [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
+    internal delegate void ViewportTitleAction(ImGuiViewportPtr vp, nint titlePtr);
+}

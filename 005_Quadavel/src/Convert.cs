@@ -1,0 +1,82 @@
+using System;
+using System.Linq;
+using System.Text;
+
+namespace Quadavel;
+using Encoding = System.Text.Encoding;
+
+/// <summary>
+/// Keyed by address so each handed-out buffer is freed at most once.
+/// </summary>
+internal static class NativeStrings
+{
+    private static readonly System.Collections.Concurrent.ConcurrentDictionary<nint, NativeStringWrapper>
+        AllocationAddresses = new();
+    
+    /// <summary>
+    /// Frees any tracked buffer at target first; null text leaves target null.
+    /// </summary>
+    public static unsafe void Assign(ref byte* target, string? text)
+    {
+        var targetAddr = new IntPtr(target);
+        EnsureAddressIsDeallocated(targetAddr);
+
+        if (text is null)
+        {
+            target = null;
+            return;
+        }
+        
+        var nuText = Convert.AsNativeString(text);
+        var addr = nuText.StringAddress;
+
+        if (AllocationAddresses.TryAdd(addr, nuText))
+        {
+            target = nuText;
+        }
+        else
+        {
+            nuText.Dispose();
+        }
+    }
+
+    public static void DeallocateAll()
+    {
+        AllocationAddresses.Keys.ToList().ForEach(addr => EnsureAddressIsDeallocated(addr));
+        AllocationAddresses.Clear();
+    }
+
+    public static bool EnsureAddressIsDeallocated(nint address)
+    {
+        // Only the caller whose TryRemove succeeds frees; untracked addresses return false.
+        if (AllocationAddresses.TryRemove(address, out var nuText))
+        {
+            nuText.Dispose();
+            return true;
+        }
+        
+        return false;
+    }
+}
+
+internal readonly unsafe struct NativeStringWrapper : IDisposable
+{
+    private readonly byte* _nativeText;
+
+    
+    public nint StringAddress { get => (nint) _nativeText; }
+
+    public static implicit operator byte*(NativeStringWrapper lhs) => lhs._nativeText;
+    public void Dispose() => System.Runtime.InteropServices.Marshal.FreeHGlobal(StringAddress);
+}
+
+internal static class SpanExtensions
+{
+    /// <summary>
+    /// size counts T elements, not bytes: 4 ints cover 16 bytes that ptr must keep valid.
+    /// </summary>
+    public static unsafe Span<T> AsSpan<T>(this nint ptr, int size)
+    {
+        return new Span<T>(ptr.ToPointer(), size);
+    }
+}
