@@ -3,7 +3,7 @@ namespace Quadavel.Packages.Vibe.Player;
 /// <summary>
 /// Stamps the Player with the time of the commit it was built from.
 /// </summary>
-public static class PlayerBuildInfo
+public static partial class PlayerBuildInfo
 {
     /// <summary>
     /// The value is in 100-nanosecond ticks and is marked UTC, not local time.

@@ -11,7 +11,7 @@ public static partial class PlayerCommandLine
     /// <summary>The version lines: demo and engine build, provenance, toolchain and packaging.</summary>
     public static string VersionText()
     {
-        var build = $"{PlayerBuildInfo.Commit}, {PlayerBuildInfo.Configuration}|{Architecture.X64}, {PlayerBuildInfo.CommitDate:yyyy-MM-dd}";
+        var build = $"{PlayerBuildInfo.Commit}, {PlayerBuildInfo.Configuration}|{RuntimeInformation.ProcessArchitecture}, {PlayerBuildInfo.CommitDate:yyyy-MM-dd}";
         // Without a demo version, the build describes the demo itself. With one, the build is
         // labelled as the engine's.
         var headline = PlayerBuildInfo.DemoVersion.Length == 0
