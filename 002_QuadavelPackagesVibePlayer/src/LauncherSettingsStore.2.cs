@@ -3,7 +3,7 @@ using Quadavel.Packages.Vibe.Player.CommandLine;
 
 namespace Quadavel.Packages.Vibe.Player;
 
-public sealed class LauncherSettingsStore
+public sealed partial class LauncherSettingsStore
 {
     private readonly string _directory;
     public LauncherSettingsStore(string directory) { _directory = directory; }
@@ -39,7 +39,7 @@ public sealed class LauncherSettingsStore
         File.WriteAllText(FilePath, json);
     }
 
-    public void Reset() => File.Delete(FilePath);
+    public void Reset() { if (File.Exists(FilePath)) File.Delete(FilePath); }
 
     /// <summary>
     /// Every field is nullable so unset options stay unset, and the serializer context skips nulls

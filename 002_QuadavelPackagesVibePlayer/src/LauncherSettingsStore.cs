@@ -2,7 +2,7 @@ using System.Text.Json.Serialization;
 
 namespace Quadavel.Packages.Vibe.Player;
 
-public static partial class LauncherSettingsStore
+public sealed partial class LauncherSettingsStore
 {
     public sealed class Paths
     {

@@ -12,6 +12,11 @@ public struct Vec4(float x, float y, float z, float w) : IEquatable<Vec4>, IForm
 {
     private Vector4 _vec = new(x, y, z, w);
 
+    public readonly float X => _vec.X;
+    public readonly float Y => _vec.Y;
+    public readonly float Z => _vec.Z;
+    public readonly float W => _vec.W;
+
     /// <summary>
     /// Readonly members let calls on readonly fields and in parameters skip defensive copies.
     /// </summary>
@@ -52,6 +57,9 @@ public struct Vec2(float x, float y) : IEquatable<Vec2>, IFormattable
     private static readonly Vec2 s_unitY = new(0f, 1.0f);
 
     private Vector2 _vec = new(x, y);
+
+    public readonly float X => _vec.X;
+    public readonly float Y => _vec.Y;
 
     public static Vec2 Zero => s_zero;
 
@@ -107,6 +115,10 @@ public struct Vec2(float x, float y) : IEquatable<Vec2>, IFormattable
 public struct Vec3(float x, float y, float z) : IEquatable<Vec3>, IFormattable
 {
     private Vector3 _vec = new(x, y, z);
+
+    public readonly float X => _vec.X;
+    public readonly float Y => _vec.Y;
+    public readonly float Z => _vec.Z;
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public readonly bool Equals(Vec3 other) => _vec.Equals(other._vec);

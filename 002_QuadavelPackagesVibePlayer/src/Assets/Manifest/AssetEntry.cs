@@ -41,6 +41,7 @@ public abstract record AssetEntry
 }
 
 public sealed record TextureEntry : AssetEntry;
+public sealed record SdfFontEntry : AssetEntry;
 public sealed record FontEntry : AssetEntry
 {
     /// <summary>
@@ -52,3 +53,6 @@ public sealed record DataEntry : AssetEntry;
 public sealed record AudioEntry : AssetEntry;
 public sealed record MeshEntry : AssetEntry;
 public sealed record CutoutRigEntry : AssetEntry;
+
+/// <summary>The point size a font is rasterised at.</summary>
+public sealed record FontMetadata(double Size);

@@ -56,3 +56,16 @@ public static partial class PortComponentWriter
         }
     }
 }
+
+public static partial class PortComponentWriter
+{
+    /// <summary>Replaces only the components whose slot holds a value.</summary>
+    private static Vec2 Apply(Vec2 current, ReadOnlySpan<float?> components) =>
+        new(components[0] ?? current.X, components[1] ?? current.Y);
+
+    private static Vec3 Apply(Vec3 current, ReadOnlySpan<float?> components) =>
+        new(components[0] ?? current.X, components[1] ?? current.Y, components[2] ?? current.Z);
+
+    private static Vec4 Apply(Vec4 current, ReadOnlySpan<float?> components) =>
+        new(components[0] ?? current.X, components[1] ?? current.Y, components[2] ?? current.Z, components[3] ?? current.W);
+}

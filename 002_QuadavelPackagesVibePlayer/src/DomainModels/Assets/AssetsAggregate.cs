@@ -1,7 +1,6 @@
 using System.Numerics;
 using System.Text.Json.Serialization;
 using Quadavel.Common;
-using Vibe.Player.Domain;
 
 namespace Quadavel.Packages.Vibe.Player.DomainModels.Assets;
 

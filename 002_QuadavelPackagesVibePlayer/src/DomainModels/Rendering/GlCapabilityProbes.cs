@@ -263,6 +263,31 @@ internal sealed class GlCapabilityProbes
     }
 
     /// <summary>
+    /// Compiles and links a small program in the shader dialect the context uses (GLSL ES 3.00
+    /// sources under an injected desktop version line).
+    /// </summary>
+    internal Es3ProbeResult RunEs3ShaderProbeCore()
+    {
+        var vertexSource = ShaderCompiler.PrepareShaderSource("in vec2 a_position;\nvoid main() {\n    gl_Position = vec4(a_position, 0.0, 1.0);\n}");
+        var fragmentSource = ShaderCompiler.PrepareShaderSource("precision mediump float;\nout vec4 fragColor;\nvoid main() {\n    fragColor = vec4(1.0);\n}");
+        var log = new System.Text.StringBuilder();
+        var program = _gl.CreateProgram();
+        var vertexShader = ShaderCompiler.CompileShader(_gl, ShaderType.VertexShader, vertexSource, log);
+        var fragmentShader = ShaderCompiler.CompileShader(_gl, ShaderType.FragmentShader, fragmentSource, log);
+        if (log.Length == 0)
+        {
+            _gl.AttachShader(program, vertexShader);
+            _gl.AttachShader(program, fragmentShader);
+            _gl.LinkProgram(program);
+            _gl.GetProgram(program, GLEnum.LinkStatus, out var linked);
+            if (linked == 0)
+                log.Append("Link: ").Append(ShaderCompiler.GetProgramInfoLog(_gl, program));
+        }
+        ShaderCompiler.CleanupProbeShaders(_gl, program, vertexShader, fragmentShader);
+        return new Es3ProbeResult(log.Length == 0, "330 core", log.ToString().TrimEnd());
+    }
+
+    /// <summary>
     /// Sets depth testing on with the Less comparison.
     /// </summary>
     private void RestoreDefaultRasterStateCore()

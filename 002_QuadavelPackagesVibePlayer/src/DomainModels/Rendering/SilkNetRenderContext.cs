@@ -4,7 +4,6 @@ using System.Text;
 using Quadavel.Packages.Vibe.Player.DomainModels.Assets;
 using Quadavel.Packages.Vibe.Player.Extensions;
 using Quadavel.Packages.Vibe.Player.Services;
-using Quadavel.Packages.Vibe.Player.Services.FormatSniffers;
 using Silk.NET.OpenGL;
 
 namespace Quadavel.Packages.Vibe.Player.DomainModels.Rendering;

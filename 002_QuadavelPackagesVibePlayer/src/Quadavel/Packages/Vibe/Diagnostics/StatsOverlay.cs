@@ -2,7 +2,6 @@ using System.Diagnostics;
 using System.Globalization;
 using System.Numerics;
 using Quadavel.Common.Numerics;
-using Quadavel.ImGui;
 using Quadavel.Packages.Vibe.Player.DomainModels.Rendering;
 
 namespace Quadavel.Packages.Vibe.Diagnostics;

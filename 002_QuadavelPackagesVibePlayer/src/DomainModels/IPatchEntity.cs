@@ -1,0 +1,4 @@
+namespace Quadavel.Packages.Vibe.Player.DomainModels;
+
+/// <summary>An entity a patch holds, such as an operator.</summary>
+public interface IPatchEntity : IPatchOwned;

@@ -1,0 +1,7 @@
+namespace Quadavel.Packages.Vibe.Player.DomainModels.Ports;
+
+public enum PortDirection
+{
+    In,
+    Out
+}
