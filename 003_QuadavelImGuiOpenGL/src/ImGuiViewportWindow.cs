@@ -21,17 +21,11 @@ namespace Quadavel.ImGuiOpenGL
     {
         public static void SetStandardCursor(this IMouse mouse, StandardCursor stdCursor)
         {
-            // Returns early when the requested shape is already shown, which skips the reflective
-            // update.
+            // Returns early when the requested shape is already shown, which skips the update.
             var cursor = mouse.Cursor;
             if (cursor.StandardCursor == stdCursor)
                 return;
-            // Looks up non-public members of the cursor's concrete type by name on every call.
-            var type = cursor.GetType();
-            var stdFld = type.GetField("_standardCursor", BindingFlags.Instance | BindingFlags.NonPublic);
-            var stdMthd = type.GetMethod("UpdateStandardCursor", BindingFlags.Instance | BindingFlags.NonPublic);
-            stdFld.SetValue(cursor, stdCursor);
-            stdMthd.Invoke(cursor, null);
+            cursor.StandardCursor = stdCursor;
         }
     }
 
