@@ -49,9 +49,9 @@ public static class AssetPreloadOrchestrator
             if (raw == null)
                 return;
 
-            // An empty Assets array means the file uses the legacy layout, so the same bytes are
+            // A missing or empty Assets array means the file uses the legacy layout, so the same bytes are
             // parsed a second time into that shape.
-            var manifest = raw.Assets.Length > 0 ? raw.Assets : NormalizeLegacy(bytes);
+            var manifest = raw.Assets is { Length: > 0 } ? raw.Assets : NormalizeLegacy(bytes);
             progress.BeginReading(manifest);
 
             var dataLoader = new DataAssetLoader();
@@ -136,7 +136,7 @@ public static class AssetPreloadOrchestrator
             normalized.Add(new TextureEntry
             {
                 Key = key,
-                Artifacts = [new AssetArtifact("Main", texture.Path, SourcePath: null, SourceHash: null, Length: null)]
+                Artifacts = [new AssetArtifact("Main", texture.Path)]
             });
         }
 
@@ -146,7 +146,7 @@ public static class AssetPreloadOrchestrator
             normalized.Add(new FontEntry
             {
                 Key = key,
-                Artifacts = [new AssetArtifact("Main", font.Path, SourcePath: null, SourceHash: null, Length: null)],
+                Artifacts = [new AssetArtifact("Main", font.Path)],
                 Metadata = new FontMetadata(font.Size)
             });
         }
@@ -157,7 +157,7 @@ public static class AssetPreloadOrchestrator
             normalized.Add(new DataEntry
             {
                 Key = key,
-                Artifacts = [new AssetArtifact("Main", data.Path, SourcePath: null, SourceHash: null, Length: null)]
+                Artifacts = [new AssetArtifact("Main", data.Path)]
             });
         }
 

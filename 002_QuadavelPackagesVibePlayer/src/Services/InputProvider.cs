@@ -1,3 +1,5 @@
+using Silk.NET.Input;
+
 namespace Quadavel.Packages.Vibe.Player.Services;
 
 public sealed class InputProvider : IInputProvider
