@@ -63,6 +63,18 @@ internal readonly unsafe struct NativeStringWrapper : IDisposable
 {
     private readonly byte* _nativeText;
 
+    /// <summary>
+    /// Null-terminated UTF-8 from AllocHGlobal, which Dispose frees; null text gives a null pointer.
+    /// </summary>
+    public NativeStringWrapper(string? text)
+    {
+        if (text is null)
+            return;
+        int length = Encoding.UTF8.GetByteCount(text);
+        _nativeText = (byte*)System.Runtime.InteropServices.Marshal.AllocHGlobal(length + 1);
+        Encoding.UTF8.GetBytes(text, new Span<byte>(_nativeText, length));
+        _nativeText[length] = 0;
+    }
     
     public nint StringAddress { get => (nint) _nativeText; }
 

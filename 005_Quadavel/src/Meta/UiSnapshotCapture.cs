@@ -51,7 +51,7 @@ public static class UiSnapshotCapture
 
     private static unsafe UiWindowSnapshot CopyWindow(UiWindowSnapshotPtr window)
         => new(
-            WindowId: window.Id,
+            Id: window.Id,
             ParentWindowId: window.ParentWindowId,
             RootWindowId: window.RootWindowId,
             ViewportId: window.ViewportId,
