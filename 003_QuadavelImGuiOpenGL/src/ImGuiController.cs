@@ -1,5 +1,6 @@
 using System.Diagnostics;
 using System.Numerics;
+using System.Runtime.InteropServices;
 using Quadavel.Meta;
 using Quadavel.OpenGL;
 using Silk.NET.Input;
@@ -88,6 +89,74 @@ public sealed partial class ImGuiController : IDisposable
 
     public event Action<ImGuiViewportPtr>? ViewportDestroying;
     #endregion
+
+    /// <summary>
+    /// Makes an ImGui context, leaves it current and feeds it the view's size and the input
+    /// context's first keyboard and mouse. GL must be current on the view's context. With
+    /// uiSnapshots, UiSnapshot holds each rendered frame's windows and items.
+    /// </summary>
+    public unsafe ImGuiController(GL gl, IView view, IInputContext input, bool uiSnapshots = false)
+    {
+        _gl = gl;
+        _view = view;
+        _input = input;
+        _keyboard = input.Keyboards.FirstOrDefault();
+        _mouse = input.Mice.FirstOrDefault();
+        _mainGlContext = view.GLContext;
+        // The windowing stand-in runs on GLFW.
+        _isGlfwBackend = true;
+        _mainWindowHwnd = view.Native?.Win32?.Hwnd ?? 0;
+        _uiSnapshotsEnabled = uiSnapshots;
+        _pressedChars = new Queue<char>();
+        _resetRenderStateCallback = (_, _) => SetupRenderState(ImGui.GetDrawData());
+        _resetRenderStateCallbackPtr = Marshal.GetFunctionPointerForDelegate(_resetRenderStateCallback);
+        _cbCache = new Dictionary<nint, ImDrawCallback> { [_resetRenderStateCallbackPtr] = _resetRenderStateCallback };
+        _windowWidth = view.Size.X;
+        _windowHeight = view.Size.Y;
+        _framebufferSize = view.FramebufferSize;
+
+        Context = ImGui.CreateContext();
+        MakeCurrent();
+        ImGuiIOPtr io = Io;
+        io.BackendFlags |= ImGuiBackendFlags.RendererHasVtxOffset | ImGuiBackendFlags.RendererHasTextures;
+        io.IniFilename = null;
+        io.BackendRendererName = "Quadavel.ImGuiOpenGL";
+        ImGui.StyleColorsDark();
+
+        // The delegates live in these fields for as long as native code holds their pointers.
+        ImGuiPlatformIO* pio = ImGui.GetPlatformIO().NativePtr;
+        pio->Platform_CreateWindow = Marshal.GetFunctionPointerForDelegate(_platformCreateWindow = CreateViewportWindow);
+        pio->Platform_DestroyWindow = Marshal.GetFunctionPointerForDelegate(_platformDestroyWindow = DestroyViewportWindow);
+        pio->Platform_ShowWindow = Marshal.GetFunctionPointerForDelegate(_platformShowWindow = ShowViewportWindow);
+        pio->Platform_SetWindowPos = Marshal.GetFunctionPointerForDelegate(_platformSetWindowPos = SetViewportWindowPos);
+        pio->Platform_GetWindowPos = Marshal.GetFunctionPointerForDelegate(_platformGetWindowPos = GetViewportWindowPos);
+        pio->Platform_SetWindowSize = Marshal.GetFunctionPointerForDelegate(_platformSetWindowSize = SetViewportWindowSize);
+        pio->Platform_GetWindowSize = Marshal.GetFunctionPointerForDelegate(_platformGetWindowSize = GetViewportWindowSize);
+        pio->Platform_SetWindowFocus = Marshal.GetFunctionPointerForDelegate(_platformSetWindowFocus = SetViewportWindowFocus);
+        pio->Platform_GetWindowFocus = Marshal.GetFunctionPointerForDelegate(_platformGetWindowFocus = GetViewportWindowFocus);
+        pio->Platform_GetWindowMinimized = Marshal.GetFunctionPointerForDelegate(_platformGetWindowMinimized = GetViewportWindowMinimized);
+        pio->Platform_SetWindowTitle = Marshal.GetFunctionPointerForDelegate(_platformSetWindowTitle = SetViewportWindowTitle);
+        pio->Renderer_RenderWindow = Marshal.GetFunctionPointerForDelegate(_rendererRenderWindow = RenderViewportWindow);
+        pio->Platform_SwapBuffers = Marshal.GetFunctionPointerForDelegate(_platformSwapBuffers = SwapViewportWindowBuffers);
+
+        view.Resize += WindowResized;
+        if (_keyboard is not null)
+        {
+            _keyboard.KeyChar += OnKeyChar;
+            _keyboard.KeyDown += OnKeyDown;
+            _keyboard.KeyUp += OnKeyUp;
+        }
+
+        if (_mouse is not null)
+        {
+            _mouse.MouseMove += OnMouseMoved;
+            _mouse.MouseDown += OnMouseDown;
+            _mouse.MouseUp += OnMouseUp;
+            _mouse.Scroll += OnMouseScroll;
+        }
+
+        CreateDeviceObjects();
+    }
 
     #region Public Methods
     /// Tears down the ImGui context owned by this controller and releases
@@ -300,6 +369,165 @@ public sealed partial class ImGuiController : IDisposable
         tex.SetStatus(ImTextureStatus.Destroyed);
     }
 
+    /// <summary>
+    /// Display size and framebuffer scale come from the last Resize, e.g. a 1280x720 window with
+    /// a 2560x1440 framebuffer gives a scale of 2.
+    /// </summary>
+    private void SetPerFrameImGuiData(float deltaSeconds)
+    {
+        ImGuiIOPtr io = Io;
+        io.DisplaySize = new Quadavel.Common.Numerics.Vec2(_windowWidth, _windowHeight);
+        if (_windowWidth > 0 && _windowHeight > 0)
+            io.DisplayFramebufferScale = new Quadavel.Common.Numerics.Vec2(
+                (float)_framebufferSize.X / _windowWidth, (float)_framebufferSize.Y / _windowHeight);
+        io.DeltaTime = deltaSeconds;
+    }
+
+    /// <summary>
+    /// ImGui's cursor shape goes to the main window's mouse and to the secondary viewports.
+    /// </summary>
+    private void UpdateImGuiMouseState()
+    {
+        StandardCursor? stdCursor = GetStandardCursorOrDefaultFrom(ImGui.GetMouseCursor());
+        if (_mouse is not null && stdCursor is { } std)
+            _mouse.SetStandardCursor(std);
+        ApplyCursorToSecondaryViewports(stdCursor);
+    }
+
+    /// <summary>
+    /// Frees a monitor list that a platform backend filled with AllocHGlobal.
+    /// </summary>
+    private unsafe void ClearMonitors()
+    {
+        ImGuiPlatformIO* pio = ImGui.GetPlatformIO().NativePtr;
+        ImVectorNative.Clear(ref pio->Monitors.Size, ref pio->Monitors.Capacity, ref pio->Monitors.Data);
+    }
+
+    /// <summary>
+    /// Blending on, culling, depth and stencil off, scissor on, and an orthographic projection
+    /// over the draw data's display rectangle.
+    /// </summary>
+    private unsafe void SetupRenderState(ImDrawDataPtr drawData)
+    {
+        ImDrawData* data = drawData.NativePtr;
+        _gl.Enable(EnableCap.Blend);
+        _gl.BlendEquation(BlendEquationModeEXT.FuncAdd);
+        _gl.BlendFuncSeparate(BlendingFactor.SrcAlpha, BlendingFactor.OneMinusSrcAlpha, BlendingFactor.One, BlendingFactor.OneMinusSrcAlpha);
+        _gl.Disable(EnableCap.CullFace);
+        _gl.Disable(EnableCap.DepthTest);
+        _gl.Disable(EnableCap.StencilTest);
+        _gl.Enable(EnableCap.ScissorTest);
+        _gl.Viewport(0, 0, (uint)(data->DisplaySize.X * data->FramebufferScale.X), (uint)(data->DisplaySize.Y * data->FramebufferScale.Y));
+
+        float l = data->DisplayPos.X, r = l + data->DisplaySize.X, t = data->DisplayPos.Y, b = t + data->DisplaySize.Y;
+        ReadOnlySpan<float> projection =
+        [
+            2 / (r - l), 0, 0, 0,
+            0, 2 / (t - b), 0, 0,
+            0, 0, -1, 0,
+            (r + l) / (l - r), (t + b) / (b - t), 0, 1,
+        ];
+        _shader!.Use();
+        _gl.Uniform1(_attribLocationTex, 0);
+        _gl.UniformMatrix4(_attribLocationProjMtx, 1, false, projection);
+        _gl.ActiveTexture(TextureUnit.Texture0);
+
+        _gl.BindVertexArray(_vertexArrayObject);
+        _gl.BindBuffer(BufferTargetARB.ArrayBuffer, _vboHandle);
+        _gl.BindBuffer(BufferTargetARB.ElementArrayBuffer, _elementsHandle);
+        _gl.EnableVertexAttribArray((uint)_attribLocationVtxPos);
+        _gl.EnableVertexAttribArray((uint)_attribLocationVtxUv);
+        _gl.EnableVertexAttribArray((uint)_attribLocationVtxColor);
+        uint stride = (uint)sizeof(ImDrawVert);
+        _gl.VertexAttribPointer((uint)_attribLocationVtxPos, 2, VertexAttribPointerType.Float, false, stride, (void*)0);
+        _gl.VertexAttribPointer((uint)_attribLocationVtxUv, 2, VertexAttribPointerType.Float, false, stride, (void*)8);
+        _gl.VertexAttribPointer((uint)_attribLocationVtxColor, 4, VertexAttribPointerType.UnsignedByte, true, stride, (void*)16);
+    }
+
+    /// <summary>
+    /// Serves the texture requests, then draws every command list with its clip rectangles as
+    /// scissor boxes. The GL state it changes is put back afterwards.
+    /// </summary>
+    private unsafe void RenderDrawData(ImDrawDataPtr drawData)
+    {
+        ImDrawData* data = drawData.NativePtr;
+        int fbWidth = (int)(data->DisplaySize.X * data->FramebufferScale.X);
+        int fbHeight = (int)(data->DisplaySize.Y * data->FramebufferScale.Y);
+        if (fbWidth <= 0 || fbHeight <= 0)
+            return;
+
+        if (data->Textures != null)
+            foreach (ImTextureDataPtr tex in drawData.Textures)
+                if (tex.Status != ImTextureStatus.Ok)
+                    UpdateTexture(in tex);
+
+        _gl.GetInteger(GLEnum.ActiveTexture, out int lastActiveTexture);
+        _gl.GetInteger(GLEnum.CurrentProgram, out int lastProgram);
+        _gl.GetInteger(GLEnum.TextureBinding2D, out int lastTexture);
+        _gl.GetInteger(GLEnum.ArrayBufferBinding, out int lastArrayBuffer);
+        _gl.GetInteger(GLEnum.VertexArrayBinding, out int lastVertexArray);
+        Span<int> lastViewport = stackalloc int[4];
+        _gl.GetInteger(GLEnum.Viewport, lastViewport);
+        _gl.GetInteger(GLEnum.BlendSrcRgb, out int lastBlendSrcRgb);
+        _gl.GetInteger(GLEnum.BlendDstRgb, out int lastBlendDstRgb);
+        _gl.GetInteger(GLEnum.BlendSrcAlpha, out int lastBlendSrcAlpha);
+        _gl.GetInteger(GLEnum.BlendDstAlpha, out int lastBlendDstAlpha);
+        _gl.GetInteger(GLEnum.BlendEquationRgb, out int lastBlendEquationRgb);
+        _gl.GetInteger(GLEnum.BlendEquationAlpha, out int lastBlendEquationAlpha);
+        EnableCap[] caps = [EnableCap.Blend, EnableCap.CullFace, EnableCap.DepthTest, EnableCap.StencilTest, EnableCap.ScissorTest];
+        bool[] lastEnabled = Array.ConvertAll(caps, cap => _gl.IsEnabled(cap));
+
+        SetupRenderState(drawData);
+        foreach (ImDrawListPtr cmdList in drawData.CmdLists)
+        {
+            ImDrawList* list = cmdList.NativePtr;
+            _gl.BufferData(BufferTargetARB.ArrayBuffer, (nuint)(list->VtxBuffer.Size * sizeof(ImDrawVert)), (void*)list->VtxBuffer.Data, BufferUsageARB.StreamDraw);
+            _gl.BufferData(BufferTargetARB.ElementArrayBuffer, (nuint)(list->IdxBuffer.Size * sizeof(ushort)), (void*)list->IdxBuffer.Data, BufferUsageARB.StreamDraw);
+
+            foreach (ImDrawCmdPtr cmdPtr in cmdList.CmdBuffer)
+            {
+                ImDrawCmd* cmd = cmdPtr.NativePtr;
+                if (cmd->UserCallback != 0)
+                {
+                    if (!_cbCache.TryGetValue(cmd->UserCallback, out ImDrawCallback? callback))
+                        _cbCache[cmd->UserCallback] = callback = Marshal.GetDelegateForFunctionPointer<ImDrawCallback>(cmd->UserCallback);
+                    callback(cmdList, cmdPtr);
+                    continue;
+                }
+
+                // Clip rectangles are in display coordinates; GL's scissor box counts from the
+                // bottom of the framebuffer.
+                Vector4 clip = *(Vector4*)&cmd->ClipRect;
+                float x1 = (clip.X - data->DisplayPos.X) * data->FramebufferScale.X;
+                float y1 = (clip.Y - data->DisplayPos.Y) * data->FramebufferScale.Y;
+                float x2 = (clip.Z - data->DisplayPos.X) * data->FramebufferScale.X;
+                float y2 = (clip.W - data->DisplayPos.Y) * data->FramebufferScale.Y;
+                if (x2 <= x1 || y2 <= y1)
+                    continue;
+                _gl.Scissor((int)x1, (int)(fbHeight - y2), (uint)(x2 - x1), (uint)(y2 - y1));
+                _gl.BindTexture(TextureTarget.Texture2D, cmdPtr.GetTexID());
+                _gl.DrawElementsBaseVertex(PrimitiveType.Triangles, cmd->ElemCount, DrawElementsType.UnsignedShort, (void*)(cmd->IdxOffset * sizeof(ushort)), (int)cmd->VtxOffset);
+            }
+        }
+
+        _gl.UseProgram((uint)lastProgram);
+        _gl.BindTexture(TextureTarget.Texture2D, (uint)lastTexture);
+        _gl.ActiveTexture((TextureUnit)lastActiveTexture);
+        _gl.BindVertexArray((uint)lastVertexArray);
+        _gl.BindBuffer(BufferTargetARB.ArrayBuffer, (uint)lastArrayBuffer);
+        _gl.BlendEquationSeparate((BlendEquationModeEXT)lastBlendEquationRgb, (BlendEquationModeEXT)lastBlendEquationAlpha);
+        _gl.BlendFuncSeparate((BlendingFactor)lastBlendSrcRgb, (BlendingFactor)lastBlendDstRgb, (BlendingFactor)lastBlendSrcAlpha, (BlendingFactor)lastBlendDstAlpha);
+        for (int i = 0; i < caps.Length; i++)
+        {
+            if (lastEnabled[i])
+                _gl.Enable(caps[i]);
+            else
+                _gl.Disable(caps[i]);
+        }
+        _gl.Viewport(lastViewport[0], lastViewport[1], (uint)lastViewport[2], (uint)lastViewport[3]);
+        Util.CheckGlError(_gl, "End of ImGui render");
+    }
+
     private void SyncKeyboardInputWithImGui()
     {
         ImGuiIOPtr io = ImGui.GetIO();
@@ -397,6 +625,7 @@ public sealed partial class ImGuiController : IDisposable
 
         _vboHandle = _gl.GenBuffer();
         _elementsHandle = _gl.GenBuffer();
+        _vertexArrayObject = _gl.GenVertexArray();
         
         // Restore modified GL state
         _gl.BindTexture(TextureTarget.Texture2D, (uint)lastTexture);
@@ -433,15 +662,15 @@ public sealed partial class ImGuiController : IDisposable
         {
             case ImGuiKey.LeftShift:
             case ImGuiKey.RightShift:
-                Io.AddKeyEvent(ImGuiKey.Mod_Shift, down);
+                Io.AddKeyEvent(ImGuiKey.ModShift, down);
                 break;
             case ImGuiKey.LeftCtrl:
             case ImGuiKey.RightCtrl:
-                Io.AddKeyEvent(ImGuiKey.Mod_Ctrl, down);
+                Io.AddKeyEvent(ImGuiKey.ModCtrl, down);
                 break;
             case ImGuiKey.RightAlt:
             case ImGuiKey.LeftAlt:
-                Io.AddKeyEvent(ImGuiKey.Mod_Alt, down);
+                Io.AddKeyEvent(ImGuiKey.ModAlt, down);
                 break;
         }
     }

@@ -1,6 +1,5 @@
 using System.Runtime.InteropServices;
 using Quadavel.Common.Numerics;
-using Quadavel.ImGui;
 
 namespace Quadavel.ImGuiOpenGL
 {

@@ -4,9 +4,6 @@ using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using Quadavel.Common.Numerics;
-using Quadavel.ImGui;
-using Quadavel.ImGui.ApiDefinitions;
-using Quadavel.ImGui.ConfigHandling;
 using Silk.NET.Core;
 using Silk.NET.Core.Contexts;
 using Silk.NET.GLFW;
@@ -140,6 +137,30 @@ namespace Quadavel.ImGuiOpenGL
         public void MakeCurrent() => _glCtxt.MakeCurrent();
 
         public void SwapBuffers() => _glCtxt.SwapBuffers();
+
+        /// <summary>
+        /// Unhooks the input before the window and its input go, then frees the handle that
+        /// PlatformUserData holds.
+        /// </summary>
+        public void Dispose()
+        {
+            if (_keyboard is not null)
+            {
+                _keyboard.KeyChar -= OnKeyChar;
+                _keyboard.KeyDown -= OnKeyDown;
+                _keyboard.KeyUp -= OnKeyUp;
+            }
+            if (_mouse is not null)
+            {
+                _mouse.MouseMove -= OnMouseMoved;
+                _mouse.MouseDown -= OnMouseDown;
+                _mouse.MouseUp -= OnMouseUp;
+                _mouse.Scroll -= OnMouseScroll;
+            }
+            _input.Dispose();
+            _window.Dispose();
+            _handle.Free();
+        }
 
         private void OnMouseMoved(IMouse mouse, System.Numerics.Vector2 pos)
         {

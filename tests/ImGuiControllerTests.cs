@@ -1,0 +1,78 @@
+using Quadavel.Common.Numerics;
+using Quadavel.ImGuiOpenGL;
+using Silk.NET.Input;
+using Silk.NET.Maths;
+using Silk.NET.OpenGL;
+using Silk.NET.Windowing;
+using Xunit;
+
+namespace Quadavel.Packages.Vibe.Player.Tests;
+
+public sealed class ImGuiControllerTests : IDisposable
+{
+    private readonly IWindow _window;
+    private readonly IInputContext _input;
+    private readonly GL _gl;
+
+    public ImGuiControllerTests()
+    {
+        _window = Window.Create(WindowOptions.Default with { Size = new Vector2D<int>(320, 240), VSync = false });
+        _window.Initialize();
+        _input = _window.CreateInput();
+        _gl = GL.GetApi(_window);
+    }
+
+    public void Dispose()
+    {
+        _input.Dispose();
+        _window.Dispose();
+    }
+
+    /// <summary>One frame: a window with a button at (10,10), drawn over black.</summary>
+    private static bool Frame(ImGuiController controller, GL gl)
+    {
+        controller.Update(1 / 60f);
+        ImGui.SetNextWindowPos(new Vec2(10, 10));
+        ImGui.Begin("Panel");
+        bool clicked = ImGui.Button("Go");
+        ImGui.End();
+        gl.ClearColor(0, 0, 0, 1);
+        gl.Clear(ClearBufferMask.ColorBufferBit);
+        controller.Render();
+        return clicked;
+    }
+
+    [Fact]
+    public void A_frame_draws_the_window_and_uploads_the_font_atlas()
+    {
+        using var controller = new ImGuiController(_gl, _window, _input);
+        Frame(controller, _gl);
+
+        ImTextureDataPtr atlas = ImGui.GetPlatformIO().Textures[0];
+        Assert.Equal(ImTextureStatus.Ok, atlas.Status);
+        Assert.NotEqual(0u, atlas.TexID);
+        // A point in the title bar, 15 rows from the top of 240, is no longer the black it was cleared to.
+        byte[] pixel = new byte[4];
+        _gl.ReadPixels(20, 225, 1, 1, PixelFormat.Rgba, PixelType.UnsignedByte, pixel.AsSpan());
+        Assert.NotEqual(0, pixel[0] + pixel[1] + pixel[2]);
+    }
+
+    [Fact]
+    public void A_press_and_release_over_a_button_clicks_it_once_and_the_snapshot_shows_it()
+    {
+        using var controller = new ImGuiController(_gl, _window, _input, uiSnapshots: true);
+        Frame(controller, _gl);
+        Meta.UiItemSnapshot button = Assert.Single(controller.UiSnapshot!.Items, item => item.Role == "button");
+
+        ImGuiIOPtr io = ImGui.GetIO();
+        io.AddMousePosEvent(button.RectMin.X + 2, button.RectMin.Y + 2);
+        io.AddMouseButtonEvent(0, true);
+        io.AddMouseButtonEvent(0, false);
+        var frames = Enumerable.Range(0, 4).Select(_ => (Clicked: Frame(controller, _gl), controller.UiSnapshot!)).ToList();
+
+        var (_, snapshot) = Assert.Single(frames, frame => frame.Clicked);
+        Assert.Equal("Panel", Assert.Single(snapshot.Windows).Name);
+        Meta.UiItemSnapshot clicked = Assert.Single(snapshot.Items);
+        Assert.Equal(("Go", true), (clicked.Label, clicked.Edited));
+    }
+}
