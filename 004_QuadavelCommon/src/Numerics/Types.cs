@@ -63,10 +63,6 @@ public struct Vec2(float x, float y) : IEquatable<Vec2>, IFormattable
 
     public static Vec2 Zero => s_zero;
 
-    public readonly float X => _vec.X;
-
-    public readonly float Y => _vec.Y;
-
     /// <summary>
     /// A constructor beside a primary constructor must chain to it through this(...).
     /// </summary>

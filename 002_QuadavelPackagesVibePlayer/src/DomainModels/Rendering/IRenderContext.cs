@@ -55,6 +55,6 @@ public interface IRenderContext
 
     void ImGuiBegin();
     void ImGuiEnd();
-    //TMP void AddImGuiFont(byte[] ttfBytes, float size, Action<ImFontPtr> onAdded);
+    void AddImGuiFont(byte[] ttfBytes, float size, Action<ImFontPtr> onAdded);
     RenderContextStats GetStats();
 }

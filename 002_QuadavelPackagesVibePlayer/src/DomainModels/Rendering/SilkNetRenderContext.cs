@@ -1065,8 +1065,10 @@ public sealed class SilkNetRenderContext : IRenderContext, IDisposable
             var handle = GCHandle.Alloc(ttfBytes, GCHandleType.Pinned);
             _pinnedFontData.Add(handle);
             var ptr = handle.AddrOfPinnedObject();
-            var config = new ImFontConfig();
-            var font = ImGuiNET.ImGui.GetIO().Fonts.AddFontFromMemoryTTF(ptr, ttfBytes.Length, size, &config);
+            // The atlas must not free the pinned managed array.
+            var config = ImFontConfig.CreateDefaultInstance();
+            config.FontDataOwnedByAtlas = 0;
+            var font = ImGui.GetIO().Fonts.AddFontFromMemoryTTF(ptr, ttfBytes.Length, size, &config);
             onAdded(font);
         });
     }
