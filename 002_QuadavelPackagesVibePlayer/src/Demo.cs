@@ -14,6 +14,8 @@ using Quadavel.Packages.Vibe.Player.DomainModels.Rendering;
 using Quadavel.Packages.Vibe.Player.DomainModels.Systems;
 using Quadavel.Packages.Vibe.Player.Extensions;
 using Quadavel.Packages.Vibe.Player.Services;
+using Silk.NET.Input;
+using Silk.NET.OpenGL;
 
 namespace Quadavel.Packages.Vibe.Player;
 
@@ -46,7 +48,7 @@ public class Demo : IDisposable, IListener<EndDemoRequestedMessage>
 
     private DemoState _state = DemoState.Booting;
 
-    private long _loadStart;          // Stopwatch timestamp at construction — the load baseline
+    private long _loadStart;          // Stopwatch timestamp at Initialize — the load baseline
     private long _glActionsQueued;    // loading-task enqueues (≈ upload/convert actions)
     private long _glActionsRun;   // main-thread drains
     private int _warmupFramesRun;   // warm-up frames the main loop has completed
@@ -76,6 +78,38 @@ public class Demo : IDisposable, IListener<EndDemoRequestedMessage>
 
         _displayScale = 1f;
         _composition = new Composition();
+    }
+
+    /// <summary>
+    /// Joins the demo to the window's GL context, which must be current on the calling thread, and
+    /// starts loading. GL work from the loading task is queued and runs here, in <see cref="Tick"/>.
+    /// <paramref name="imGuiFrameRequested"/> opens the ImGui frame the stats overlay draws into.
+    /// </summary>
+    public void Initialize(GL gl, Action? imGuiFrameRequested = null)
+    {
+        _loadStart = Stopwatch.GetTimestamp();
+        RegisterServices();
+        // The patch reads the flag once, when the main patch is resolved below.
+        _composition.Configuration.IsProfilingEnabled = IsProfilingEnabled || Environment.GetEnvironmentVariable("VIBE_PROFILE") == "1";
+        if (IsProfilingEnabled || _statsOverlay != null)
+        {
+            OperatorDiagnostics.Install(new OperatorDiagnosticsService());
+        }
+        if (_statsOverlay != null)
+        {
+            _timingRecorder = new FrameTimingRecorder(_statsOverlay.Frames);
+        }
+
+        var glThread = Environment.CurrentManagedThreadId;
+        _renderContext = new SilkNetRenderContext(gl,
+            action => { if (Environment.CurrentManagedThreadId == glThread) action(); else EnqueueGlAction(action); },
+            imGuiFrameRequested);
+        _patch = _composition.MainPatch;
+        _composition.Events.AddListener(this);
+        _transport = new PlayerTransportController(_time, TimeImpl!, TimeImpl!, TimeImpl!, _composition.Audio);
+
+        _state = DemoState.LoadingAssets;
+        _loadingTask = Task.Run(LoadAssetsAsync);
     }
 
     private InputProvider? InputImpl => _input as InputProvider;
