@@ -36,14 +36,22 @@ public static class Program
         if (options.ResetSettings)
             store.Reset();
         options = options.FallBackTo(store.Load() ?? new PlayerOptions());
-        return Play(options, config, Title(config?.Metadata));
+        options = options with { Msaa = options.Msaa ?? (config?.Settings ?? new ConfigSettings()).MsaaSamples };
+        if (!options.SkipLauncher)
+        {
+            // Quit or closing the launcher plays nothing.
+            if (Launcher.Run(options, Title(config?.Metadata), store) is not { } chosen)
+                return 0;
+            options = chosen;
+        }
+        return Play(options, Title(config?.Metadata));
     }
 
     /// <summary>
     /// Opens the demo's window from the options and runs the demo in it until it ends or the
     /// window is closed.
     /// </summary>
-    private static int Play(PlayerOptions options, ProjectConfig? config, string title)
+    private static int Play(PlayerOptions options, string title)
     {
         var monitor = Silk.NET.Windowing.Monitor.GetMonitors(null).ElementAtOrDefault(options.Monitor ?? 0)
             ?? Silk.NET.Windowing.Monitor.GetMainMonitor(null);
@@ -55,7 +63,7 @@ public static class Program
             Title = title,
             Size = size,
             VSync = options.Vsync ?? true,
-            Samples = options.Msaa ?? (config?.Settings ?? new ConfigSettings()).MsaaSamples,
+            Samples = options.Msaa,
             WindowState = fullscreen ? WindowState.Fullscreen : WindowState.Normal,
             VideoMode = fullscreen ? new VideoMode(size, monitor.VideoMode.RefreshRate) : VideoMode.Default,
         });
