@@ -25,7 +25,7 @@ public sealed class DrMp3StreamProvider : IAudioProvider
     private unsafe void* _handle;
     private readonly int _channels;
 
-    /// <summary>MP3 frames per source frame. 1 when the mixer rate equals the stream rate.</summary>
+    /// <summary>Source frames per output frame. 1 when the mixer rate equals the stream rate.</summary>
     private readonly double _ratio;
 
     // Source decode chunk: WHOLE source frames, each stored as a (left,right) pair — for mono

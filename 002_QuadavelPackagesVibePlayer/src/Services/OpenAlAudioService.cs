@@ -96,15 +96,13 @@ public sealed class OpenAlAudioService : IAudioService, IDisposable
     {
         _events = events;
         SampleRate = sampleRate;
-        // This is set before the callback is registered, so the first callback already finds this
-        // instance.
-        Instance = this; // only one instance at a time (callback-buffer limitation)
 
         _al = AL.GetApi(true);
         _alc = ALContext.GetApi(true);
 
         var defaultDevice = GetDefaultDeviceName();
         var device = _alc.OpenDevice(defaultDevice);
+        if (device == null) throw new InvalidOperationException("No OpenAL device.");
         var context = _alc.CreateContext(device, null);
         _alc.MakeContextCurrent(context);
 
@@ -136,6 +134,9 @@ public sealed class OpenAlAudioService : IAudioService, IDisposable
         // OpenAL keeps an error until it is read, so this read clears any error from attaching the
         // buffer before a later check sees it.
         _al.GetError();
+        // Set only once construction has succeeded, so a failed one leaves no stale instance. The
+        // callback runs only while the source plays, so it still finds this instance.
+        Instance = this; // only one instance at a time (callback-buffer limitation)
     }
 
     public void Play() => _al.SourcePlay(_srcId);
@@ -184,6 +185,9 @@ public sealed class OpenAlAudioService : IAudioService, IDisposable
         // The device handle is not stored, so it is recovered through the current context.
         var ctx = _alc.GetCurrentContext();
         var dev = _alc.GetContextsDevice(ctx);
+        // The context is destroyed first, since a device with a live context does not close.
+        _alc.MakeContextCurrent((Context*)null);
+        _alc.DestroyContext(ctx);
         _alc.CloseDevice(dev);
         _alc.Dispose();
         _al.Dispose();
