@@ -4,6 +4,7 @@ using System.Runtime.InteropServices;
 
 using Silk.NET.Core.Attributes;
 using Silk.NET.Core.Contexts;
+using Silk.NET.Core.Native;
 using Silk.NET.OpenAL.Extensions;
 
 namespace Silk.NET.OpenAL.Extensions.Enumeration;
@@ -18,6 +19,8 @@ public enum GetEnumerationContextString
 [Extension("ALC_ENUMERATION_EXT")]
 public sealed unsafe class Enumeration(INativeContext ctx) : ContextExtensionBase(ctx)
 {
+    protected override IVTable CreateVTable() => new ContextVTable(_ctx);
+
     public string GetString(Device* device, GetEnumerationContextString param)
-        => Marshal.PtrToStringUTF8((nint)((delegate* unmanaged[Cdecl]<Device*, int, byte*>)_ctx.GetProcAddress("alcGetString"))(device, (int)param)) ?? string.Empty;
+        => Marshal.PtrToStringUTF8((nint)((delegate* unmanaged[Cdecl]<Device*, int, byte*>)Load("alcGetString"))(device, (int)param)) ?? string.Empty;
 }

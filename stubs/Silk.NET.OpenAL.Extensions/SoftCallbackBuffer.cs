@@ -30,7 +30,9 @@ public readonly struct PfnBufferCallback
 [Extension("AL_SOFT_callback_buffer")]
 public sealed unsafe class SoftCallbackBuffer(INativeContext ctx) : NativeExtension<AL>(ctx)
 {
+    protected override IVTable CreateVTable() => new ContextVTable(_ctx);
+
     public void BufferCallback(uint buffer, BufferFormat format, int freq, PfnBufferCallback callback, void* userPtr)
-        => ((delegate* unmanaged[Cdecl]<uint, int, int, nint, void*, void>)_ctx.GetProcAddress("alBufferCallbackSOFT"))(
+        => ((delegate* unmanaged[Cdecl]<uint, int, int, nint, void*, void>)Load("alBufferCallbackSOFT"))(
             buffer, (int)format, freq, callback.Handle, userPtr);
 }

@@ -19,10 +19,11 @@ internal static class NativeLibrarySetup
     {
         NativeLibraryLayout.RegisterResolver(typeof(NativeLibrarySetup).Assembly);
 
-        /* Let Silk's own loader probe the same candidate paths. */
+        /* Let Silk's own loader probe the same candidate paths, first, so a bundled library
+           (OpenAL Soft) wins over an older system one. */
         if (Silk.NET.Core.Loader.PathResolver.Default is DefaultPathResolver @default)
         {
-            @default.Resolvers.Add(NativeLibraryLayout.SilkCandidates);
+            @default.Resolvers.Insert(0, NativeLibraryLayout.SilkCandidates);
         }
     }
 }
