@@ -3,6 +3,7 @@ using Quadavel.Packages.Vibe.Player.Assets;
 using Quadavel.Packages.Vibe.Player.DomainModels;
 using Quadavel.Packages.Vibe.Player.DomainModels.Operators;
 using Quadavel.Packages.Vibe.Player.DomainModels.Operators.Anim;
+using Quadavel.Packages.Vibe.Player.DomainModels.Operators.Assets;
 using Quadavel.Packages.Vibe.Player.DomainModels.Operators.Audio;
 using Quadavel.Packages.Vibe.Player.DomainModels.Operators.Meshes;
 using Quadavel.Packages.Vibe.Player.DomainModels.Operators.Shader;
@@ -19,7 +20,9 @@ public partial class Composition
     /// <summary>
     /// Pure.DI generates the Composition members from this setup, and each Root becomes a property.
     /// Singleton bindings give one shared instance per Composition. The two Patch bindings are told
-    /// apart only by their "Main" and "Loader" tags, so each tag has its own singleton.
+    /// apart only by their "Main" and "Loader" tags, so each tag has its own singleton. TimeProvider
+    /// is one singleton behind five interfaces, so Time, seeking, BPM control and the audio clock
+    /// source share one instance.
     /// </summary>
     private static void Setup() => DI.Setup(nameof(Composition))
         .Bind<IAudioService>().As(Lifetime.Singleton).To<IAudioService>(ctx =>
@@ -34,19 +37,20 @@ public partial class Composition
         .Bind<ILogService>().As(Lifetime.Singleton).To<ConsoleLogService>()
         .Bind<IEventAggregatorService>().As(Lifetime.Singleton).To<EventAggregatorService>()
         .Bind<IConfigurationService>().As(Lifetime.Singleton).To<ConfigurationService>()
-        .Bind<ITimeProvider>().As(Lifetime.Singleton).To<TimeProvider>()
-        .Bind<IInputProvider>().As(Lifetime.Singleton).To<InputProvider>()
-        .Bind<CachedVibeAssetLookup>().As(Lifetime.Singleton).To<CachedVibeAssetLookup>()
+        .Bind<ITimeProvider>().Bind<IBpmControl>().Bind<IPlaybackControl>().Bind<ISeekable>().Bind<IAudioClockSource>()
+            .As(Lifetime.Singleton).To<Services.TimeProvider>()
+        //TMP .Bind<IInputProvider>().As(Lifetime.Singleton).To<InputProvider>()
+        .Bind<CachedVibeAssetLookup, IVibeAssetLookup>().As(Lifetime.Singleton).To<CachedVibeAssetLookup>()
         .Bind<Patch>("Main").As(Lifetime.Singleton).To<Patch>()
         .Bind<Patch>("Loader").As(Lifetime.Singleton).To<Patch>()
 
         .Root<IAudioService>("Audio")
         .Root<IDataProvider>("DataProvider")
-        .Root<ILogService>()
+        .Root<ILogService>("LogService")
         .Root<IEventAggregatorService>("Events")
         .Root<IConfigurationService>("Configuration")
         .Root<ITimeProvider>("Time")
-        .Root<IInputProvider>("Input")
+        //TMP .Root<IInputProvider>("Input")
         .Root<Patch>("MainPatch", "Main")
         .Root<CachedVibeAssetLookup>("AssetLookup")
         .Root<OperatorProcessingSystem>("OperatorProcessingSystem")

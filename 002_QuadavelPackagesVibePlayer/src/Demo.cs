@@ -484,59 +484,6 @@ public class Demo : IDisposable, IListener<EndDemoRequestedMessage>
 
     private void RegisterServices()
     {
-        // TimeProvider is one singleton behind five interfaces, so Time, seeking, BPM control and
-        // the audio clock source share one instance. The Patch tagged Loader is a separate
-        // singleton from the main patch.
-        Pure.DI.DI.Setup(nameof(Composition))
-            .Bind<IAudioService>().As(Pure.DI.Lifetime.Singleton).To(ctx =>
-            {
-                ctx.Inject<IEventAggregatorService>(out var events);
-                ctx.Inject<ILogService>(out var log);
-                return AudioServiceFactory.CreateOpenAl(events, log);
-            }).Root<IAudioService>("Audio")
-            .Bind<IDataProvider>().As(Pure.DI.Lifetime.Singleton).To(_ =>
-                AssetSource.Open())
-            .Root<IDataProvider>("DataProvider")
-            .Bind<ILogService>().As(Pure.DI.Lifetime.Singleton).To<ConsoleLogService>()
-            .Root<ILogService>("LogService")
-            .Bind<IEventAggregatorService>().As(Pure.DI.Lifetime.Singleton).To<EventAggregatorService>()
-            .Root<IEventAggregatorService>("Events")
-            .Bind<IConfigurationService>().As(Pure.DI.Lifetime.Singleton).To<ConfigurationService>()
-            .Root<IConfigurationService>("Configuration")
-            .Bind<ITimeProvider>().Bind<IBpmControl>().Bind<IPlaybackControl>().Bind<ISeekable>().Bind<IAudioClockSource>()
-            .As(Pure.DI.Lifetime.Singleton).To<Services.TimeProvider>()
-            .Root<ITimeProvider>("Time")
-            .Bind<IInputProvider>().As(Pure.DI.Lifetime.Singleton).To<InputProvider>()
-            .Root<IInputProvider>("Input")
-            .Bind<Patch>().As(Pure.DI.Lifetime.Singleton).To<Patch>()
-            .Bind<CachedVibeAssetLookup, IVibeAssetLookup>().As(Pure.DI.Lifetime.Singleton).To<CachedVibeAssetLookup>()
-            .Root<CachedVibeAssetLookup>("AssetLookup")
-            .Bind<OperatorProcessingSystem>().To<OperatorProcessingSystem>()
-            .Root<OperatorProcessingSystem>("OperatorProcessingSystem")
-            .Bind<MainLoopOperator>().To<MainLoopOperator>()
-            .Root<MainLoopOperator>("MainLoopOperator")
-            .Bind<DomainModels.Operators.Anim.TimelineOperator>().To<DomainModels.Operators.Anim.TimelineOperator>()
-            .Root<DomainModels.Operators.Anim.TimelineOperator>("TimelineOperator")
-            .Bind<DomainModels.Operators.Audio.AudioPlayerOperator>().To<DomainModels.Operators.Audio.AudioPlayerOperator>()
-            .Root<DomainModels.Operators.Audio.AudioPlayerOperator>("AudioPlayerOperator")
-            .Bind<global::Vibe.Scripts.RasterMagicDemo>().To<global::Vibe.Scripts.RasterMagicDemo>()
-            .Root<global::Vibe.Scripts.RasterMagicDemo>("RasterMagicDemo")
-            .Bind<DomainModels.Operators.Trigger.EndDemoOperator>().To<DomainModels.Operators.Trigger.EndDemoOperator>()
-            .Root<DomainModels.Operators.Trigger.EndDemoOperator>("EndDemoOperator")
-            .Bind<global::FwfCursorManagerOperator>().To<global::FwfCursorManagerOperator>()
-            .Root<global::FwfCursorManagerOperator>("FwfCursorManagerOperator")
-            .Bind<DomainModels.Operators.Assets.TextureOperator>().To<DomainModels.Operators.Assets.TextureOperator>()
-            .Root<DomainModels.Operators.Assets.TextureOperator>("TextureOperator")
-            .Bind<DomainModels.Operators.Shader.CustomShaderOperator>().To<DomainModels.Operators.Shader.CustomShaderOperator>()
-            .Root<DomainModels.Operators.Shader.CustomShaderOperator>("CustomShaderOperator")
-            .Bind<DomainModels.Operators.Shader.ShaderToTextureOperator>().To<DomainModels.Operators.Shader.ShaderToTextureOperator>()
-            .Root<DomainModels.Operators.Shader.ShaderToTextureOperator>("ShaderToTextureOperator")
-            .Bind<DomainModels.Operators.Meshes.FullscreenRectangleOperator>().To<DomainModels.Operators.Meshes.FullscreenRectangleOperator>()
-            .Root<DomainModels.Operators.Meshes.FullscreenRectangleOperator>("FullscreenRectangleOperator")
-            .Bind<Patch>("Loader").As(Pure.DI.Lifetime.Singleton).To<Patch>()
-            .Root<Patch>("LoaderPatch", "Loader")
-            .Root<Patch>("MainPatch");
-
         // _time and _input are taken from this new Composition, so they are its singletons.
         _composition = new Composition();
         _time = _composition.Time;

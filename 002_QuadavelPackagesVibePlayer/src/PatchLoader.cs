@@ -334,7 +334,7 @@ public static class PatchLoader
             timeline,
             serPort,
             dto.Keys.Select( k => ( k.Time, k.ValueJson ) ),
-            unresolvable: valueJson => Console.WriteLine(
+            onDroppedValue: valueJson => Console.WriteLine(
                 $"[PatchLoader] Discrete clip on port '{dto.PortName}' had a key with " +
                 $"unresolvable value '{valueJson}'. Dropped." ) );
     }
@@ -431,8 +431,8 @@ public static class PatchLoader
         if ( type == typeof(TextureRef) )
             return JsonSerializer.Deserialize( element.GetRawText(), DemoSerializerContext.Default.TextureRef );
 
-        // Prefers source-generated metadata and falls back to reflection only for types the
-        // context does not know.
+        // Only source-generated metadata is used: the context's options resolve no other type, so
+        // a type the context does not know throws NotSupportedException.
         var typeInfo = DemoSerializerContext.Default.GetTypeInfo( type );
         return typeInfo != null
             ? JsonSerializer.Deserialize( element.GetRawText(), typeInfo )

@@ -59,6 +59,30 @@ public static partial class CutoutRigSerializer
     private static CutoutAttachment ReadAttachment(BinaryReader reader) =>
         new(reader.ReadString(), reader.ReadSingle(), reader.ReadSingle(), ReadPose(reader), ReadColor(reader));
 
+    /// <summary>
+    /// A clip: name, duration, frame rate and a uint32 frame count, then frameCount poses per bone
+    /// and frameCount colours per slot (no counts of their own), the counted held segments, one
+    /// counted attachment-key list per slot and the counted draw-order keys.
+    /// </summary>
+    private static CutoutClip ReadClip(BinaryReader reader, int boneCount, int slotCount)
+    {
+        var name = reader.ReadString();
+        var duration = reader.ReadSingle();
+        var frameRate = reader.ReadSingle();
+        var frameCount = (int)reader.ReadUInt32();
+        return new CutoutClip
+        {
+            Name = name,
+            Duration = duration,
+            FrameRate = frameRate,
+            BonePoses = ReadArray(boneCount * frameCount, () => ReadPose(reader)),
+            SlotColors = ReadArray(slotCount * frameCount, () => ReadColor(reader)),
+            HeldSegments = ReadList(reader, r => r.ReadBoolean()),
+            SlotAttachments = ReadArray(slotCount, () => ReadList(reader, ReadAttachmentKey)),
+            DrawOrder = ReadList(reader, r => ReadDrawOrderKey(r, slotCount)),
+        };
+    }
+
     private static CutoutStepKey<int> ReadAttachmentKey(BinaryReader reader) =>
         new(reader.ReadSingle(), reader.ReadInt32());
 

@@ -136,7 +136,8 @@ public class Patch : IDisposable
 		using var _ = new ProfilerScope(this);
 
 		// Reset on every run so a clear color set during an earlier run never carries over.
-		_clearColor = default;
+		_clearColor = new(0, 0, 0, 1);
+		lastExecutedFrame++;
 		SuppressRootOperatorsThisExecution = suppressRootOperators;
 		RenderContext?.BeginFrame();
 		try

@@ -248,8 +248,8 @@ internal sealed class GlCapabilityProbes
             _gl.BindTexture(TextureTarget.Texture2D, 0);
             _gl.BindBuffer(BufferTargetARB.ArrayBuffer, 0);
             _gl.Viewport(viewport[0], viewport[1], (uint)viewport[2], (uint)viewport[3]);
-            // After the probe, depth testing is on with Less and blending is off, whatever they
-            // were before.
+            // After the probe, depth testing is on with Lequal, the function the render context
+            // assumes, and blending is off, whatever they were before.
             RestoreDefaultRasterStateCore();
             _gl.DeleteVertexArray(vao);
             _gl.DeleteBuffer(vbo);
@@ -288,12 +288,12 @@ internal sealed class GlCapabilityProbes
     }
 
     /// <summary>
-    /// Sets depth testing on with the Less comparison.
+    /// Sets depth testing on with the Lequal comparison.
     /// </summary>
     private void RestoreDefaultRasterStateCore()
     {
         _gl.Enable(EnableCap.DepthTest);
-        _gl.DepthFunc(DepthFunction.Less);
+        _gl.DepthFunc(DepthFunction.Lequal);
     }
 
     /// <summary>

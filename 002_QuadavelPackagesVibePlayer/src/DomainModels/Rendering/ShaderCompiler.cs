@@ -92,9 +92,9 @@ internal static class ShaderCompiler
         if (!vertexInjectedVersionLine && !fragmentInjectedVersionLine) return infoLog;
 
         var normalized = infoLog;
-        if (vertexInjectedVersionLine)
-            normalized = RemapInjectedVersionLine(normalized);
-        if (fragmentInjectedVersionLine)
+        // A link log mixes both stages, which were shifted by the same one line, so it is
+        // remapped once.
+        if (vertexInjectedVersionLine || fragmentInjectedVersionLine)
             normalized = RemapInjectedVersionLine(normalized);
         return normalized;
     }

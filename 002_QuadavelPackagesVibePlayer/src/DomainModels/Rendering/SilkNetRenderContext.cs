@@ -41,7 +41,7 @@ public sealed class SilkNetRenderContext : IRenderContext, IDisposable
     private Action<string>? _diagnosticLog;
     private readonly Dictionary<string, MeshEntry> _meshes = new();
     private readonly Dictionary<string, ShaderProgram> _programs = new();
-    private readonly HashSet<string> _failedShaders = new();
+    private readonly Dictionary<string, string> _failedShaders = new();
     private readonly Dictionary<string, (string Vert, string Frag)> _programSources = new();
     private readonly HashSet<string> _warnedStaleShaderIds = new();
     private readonly Dictionary<string, TextureEntry> _textures = new();
@@ -195,6 +195,13 @@ public sealed class SilkNetRenderContext : IRenderContext, IDisposable
             onCompiled?.Invoke(null);
             return null;
         }
+        // A failed id is neither compiled nor logged again until DeleteShader clears it; the
+        // callback gets the first failure's message.
+        if (_failedShaders.TryGetValue(id, out var failure))
+        {
+            onCompiled?.Invoke(failure);
+            return failure;
+        }
         var errors = new StringBuilder();
         ShaderCompileQueued?.Invoke();
         var userCallback = onCompiled;
@@ -268,7 +275,7 @@ public sealed class SilkNetRenderContext : IRenderContext, IDisposable
     private void ReportShaderFailure(string id, StringBuilder errors, Action<string?>? onCompiled)
     {
         var message = errors.ToString().TrimEnd();
-        _failedShaders.Add(id);
+        _failedShaders[id] = message;
         (_diagnosticLog ?? Console.WriteLine)($"[Vibe.GL] Shader '{id}' failed to compile:\r\n{message}");
         onCompiled?.Invoke(message);
     }
@@ -560,7 +567,7 @@ public sealed class SilkNetRenderContext : IRenderContext, IDisposable
         // Binding, depth mask and depth test are read back from GL because other code may have
         // changed them outside this class. Viewport and scissor come from the tracked fields
         // instead.
-        _gl.GetInteger(GetPName.FramebufferBinding, out var fboId);
+        _gl.GetInteger(GetPName.DrawFramebufferBinding, out var fboId);
         _gl.GetInteger(GetPName.DepthWritemask, out var depthMask);
         _gl.GetBoolean(GetPName.DepthTest, out var depthTest);
         _fboStack.Push(new FboState((uint)fboId,
@@ -794,7 +801,7 @@ public sealed class SilkNetRenderContext : IRenderContext, IDisposable
                 $"MAX_VERTEX_UNIFORM_VECTORS={capabilities.MaxVertexUniformVectors} " +
                 $"(skinning palette needs 320)");
             log($"[Vibe.GL] ES3 shader floor probe: {(es3Probe.Success ? "OK" : "FAIL")} " +
-                $"(dialect={es3Probe.ShaderVersion}; strategy: GLES/WebGL => #version 300 es, desktop => #version 330 core). {es3Probe.Message}");
+                $"(dialect={es3Probe.ShaderVersion}; strategy: ES 3.00 sources under #version 330 core). {es3Probe.Message}");
             var floatProbe = probes.RunFloatRenderTargetProbeCore(ResolveTextureStorageFormat(RenderTargetFormat.Rgba16F));
             log($"[Vibe.GL] Float render target probe: {(floatProbe.Supported ? "OK" : "FAIL")} " +
                 $"(requested={floatProbe.RequestedFormat}; actual={floatProbe.ActualFormat}; fallback={(floatProbe.UsedFallback ? "YES" : "NO")}). {floatProbe.Message}");
@@ -841,7 +848,8 @@ public sealed class SilkNetRenderContext : IRenderContext, IDisposable
     {
         _enqueueAction(() =>
         {
-            if (mode == BlendMode.None)
+            // Opaque writes the source as it is, which is blending switched off.
+            if (mode is BlendMode.None or BlendMode.Opaque)
                 _gl.Disable(EnableCap.Blend);
             else
             {

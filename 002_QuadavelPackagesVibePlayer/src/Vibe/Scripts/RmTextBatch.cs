@@ -126,6 +126,13 @@ public sealed class RmTextBatch
         Vert(p3, u0, v0);
     }
 
+    /// <summary>Untransformed overloads, drawn through the identity transform.</summary>
+    public void Glyph(RmFont f, char c, float x, float baseline, float size) => Glyph(f, c, x, baseline, size, Matrix3x2.Identity);
+
+    public float Text(RmFont f, string text, float x, float baseline, float size) => Text(f, text, x, baseline, size, Matrix3x2.Identity);
+
+    public void Rect(float x0, float y0, float x1, float y1) => Rect(x0, y0, x1, y1, Matrix3x2.Identity);
+
     public float Text(RmFont f, string text, float x, float baseline, float size, Matrix3x2 xf, float tracking = 0f)
     {
         for (int i = 0; i < text.Length; i++)

@@ -30,7 +30,7 @@ public sealed class TimelineOperator : TriggerableOperator, IPersistableState
     public AnimationTimeline Timeline => _timeline;
 
     public TimelineOperator()
-        : base(category: "Render", subCategory: "Trigger")
+        : base(inTriggerName: "Render", outTriggerName: "Trigger")
     {
         _ended = this.AddOutTrigger("Ended");
         _duration = this.AddOutValue("Duration", 0f);

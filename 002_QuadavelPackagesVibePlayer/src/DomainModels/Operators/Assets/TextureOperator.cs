@@ -27,7 +27,7 @@ public sealed class TextureOperator : TriggerableOperator
     public required IVibeAssetLookup Assets { get; set; }
 
     public TextureOperator()
-        : base(category: "Render", subCategory: "Trigger")
+        : base(inTriggerName: "Render", outTriggerName: "Trigger")
     {
         _assetPath = this.AddInValue<TextureRef?>("AssetPath", null);
         _filter = this.AddInSwitch<TextureFilter>("Filter", TextureFilter.Linear);

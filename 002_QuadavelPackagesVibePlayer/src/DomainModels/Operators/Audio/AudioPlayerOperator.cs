@@ -47,7 +47,7 @@ public sealed class AudioPlayerOperator
     public required IEventAggregatorService Events { get; init; }
 
     public AudioPlayerOperator() {
-        _key = AddInValue<string?>("Key", null);
+        _key = this.AddInValue<string?>("Key", null);
         Execute = OnFrame;
         _key.ValueChanged += OnKeyChanged;
     }

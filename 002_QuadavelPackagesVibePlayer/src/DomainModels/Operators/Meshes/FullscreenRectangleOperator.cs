@@ -28,11 +28,11 @@ public sealed class FullscreenRectangleOperator : TriggerableOperator {
     ];
 
     public FullscreenRectangleOperator() : base("Render", "Trigger") {
-        _r = AddInValue("R", 1.0f);
-        _g = AddInValue("G", 1.0f);
-        _b = AddInValue("B", 1.0f);
-        _a = AddInValue("A", 1.0f);
-        _texture = AddInValue<TextureRef?>("Texture", null);
+        _r = this.AddInValue("R", 1.0f);
+        _g = this.AddInValue("G", 1.0f);
+        _b = this.AddInValue("B", 1.0f);
+        _a = this.AddInValue("A", 1.0f);
+        _texture = this.AddInValue<TextureRef?>("Texture", null);
     }
 
     /// <summary>

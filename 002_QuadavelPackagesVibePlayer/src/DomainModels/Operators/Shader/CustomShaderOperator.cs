@@ -220,14 +220,10 @@ public sealed class CustomShaderOperator : TriggerableOperator, IDynamicPortOwne
         => new(
             Semantic: u.Semantic,
             DisplayName: u.DisplayName,
-            Category: null,
             Min: u.Min,
             Max: u.Max,
             Step: u.Step,
-            Enum: null,
-            Format: null,
-            DefaultValue: null,
-            EditorKind: PortEditorKind.None);
+            Editor: PortEditorKind.None);
 
     /// <summary>
     /// Skipped while a file is unreadable, because an empty source would remove every port and its

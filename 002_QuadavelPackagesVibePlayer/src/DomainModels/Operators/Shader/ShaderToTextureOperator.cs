@@ -42,12 +42,12 @@ public sealed class ShaderToTextureOperator : TriggerableOperator, IPrewarmable,
     public required ITimeProvider Time { get; set; }
 
     public ShaderToTextureOperator() : base("Render", "Trigger") {
-        _shaderIn = AddInValue<ShaderRef?>("Shader", null);
-        _width = AddInValue("Width", 512);
-        _height = AddInValue("Height", 512);
-        _sizeMode = AddInSwitch<RenderTargetSizeMode>("SizeMode", RenderTargetSizeMode.MatchFrame);
-        _scale = AddInValue("Scale", 1.0f);
-        _textureOut = AddOutValue<TextureRef?>("Texture", null);
+        _shaderIn = this.AddInValue<ShaderRef?>("Shader", null);
+        _width = this.AddInValue("Width", 512);
+        _height = this.AddInValue("Height", 512);
+        _sizeMode = this.AddInSwitch<RenderTargetSizeMode>("SizeMode", RenderTargetSizeMode.MatchFrame);
+        _scale = this.AddInValue("Scale", 1.0f);
+        _textureOut = this.AddOutValue<TextureRef?>("Texture", null);
 
         // Texture and FBO names come from the object's identity hash as 8 hex digits, for example
         // stt_tex_0001a2b3 and stt_fbo_0001a2b3.
@@ -122,7 +122,7 @@ public sealed class ShaderToTextureOperator : TriggerableOperator, IPrewarmable,
             throw new InvalidOperationException("ShaderToTexture only supports dynamic output ports.");
         }
 
-        var port = AddOutValue(name, valueType, id: id);
+        var port = this.AddOutValue(name, valueType, id: id);
         if (displayOrder is { } order) {
             port.DisplayOrder = order;
         }
@@ -142,7 +142,7 @@ public sealed class ShaderToTextureOperator : TriggerableOperator, IPrewarmable,
             throw new InvalidOperationException("ShaderToTexture only supports dynamic output ports.");
         }
 
-        var port = AddOutValue(name, defaultValue, id: id);
+        var port = this.AddOutValue(name, defaultValue, id: id);
         if (displayOrder is { } order) {
             port.DisplayOrder = order;
         }
@@ -235,7 +235,7 @@ public sealed class ShaderToTextureOperator : TriggerableOperator, IPrewarmable,
         EnsureRenderTargets(ctx, textureIds, w, h);
         _activeAttachmentCount = attachmentCount;
 
-        using (ctx.WithFramebuffer(_fboId, textureIds)) {
+        using (ctx.WithFramebuffer(_fboId, textureIds, DepthMode.Keep)) {
             ctx.UploadMesh("fullscreen_quad_uv", Vertices, 4);
             ctx.DrawMesh("fullscreen_quad_uv", shaderId, CollectUniforms(ctx, w, h));
         }

@@ -1,0 +1,159 @@
+using System.Reflection;
+using System.Text.Json;
+using Quadavel.Common.Numerics;
+using Quadavel.Packages.Vibe.Player.DomainModels;
+using Quadavel.Packages.Vibe.Player.DomainModels.Assets;
+using Quadavel.Packages.Vibe.Player.DomainModels.Operators;
+using Quadavel.Packages.Vibe.Player.DomainModels.Ports;
+using Quadavel.Packages.Vibe.Player.DomainModels.Rendering;
+using Quadavel.Packages.Vibe.Player.Services;
+using Xunit;
+
+namespace Quadavel.Packages.Vibe.Player.Tests;
+
+/// <summary>Patches loaded into the main patch of a Composition and run frame by frame, as the player does.</summary>
+public sealed class PatchTests : IListener<EndDemoRequestedMessage>, IDisposable
+{
+    private readonly Composition _composition = new();
+    private readonly TextWriter _console = Console.Out;
+    private readonly StringWriter _output = new();
+    private int _endMessages;
+
+    public PatchTests()
+    {
+        Console.SetOut(_output);
+        _composition.Events.AddListener(this);
+    }
+
+    public void Dispose()
+    {
+        Console.SetOut(_console);
+        _composition.Dispose();
+    }
+
+    void IListener<EndDemoRequestedMessage>.OnDataReceived(in EndDemoRequestedMessage msg) => _endMessages++;
+
+    private Patch Load(string json)
+    {
+        var patch = _composition.MainPatch;
+        PatchLoader.ProcessDto(patch, _composition, JsonSerializer.Deserialize(json, DemoSerializerContext.Default.PatchDto)!);
+        return patch;
+    }
+
+    /// <summary>Runs one frame with the clock at <paramref name="seconds"/>.</summary>
+    private void Frame(Patch patch, double seconds)
+    {
+        var time = (Services.TimeProvider)_composition.Time;
+        time.SignalFrame();
+        time.Seek(TimeSpan.FromSeconds(seconds));
+        patch.Execute();
+    }
+
+    private static IEnumerable<Port> Ports(Operator op) => op.InPorts.Concat(op.OutPorts);
+
+    private static Port Port(Patch patch, string type, string name) =>
+        Ports(patch.Entities.OfType<Operator>().Single(op => op.GetType().Name == type)).Single(p => p.Name == name);
+
+    [Fact]
+    public async Task Shipped_patch_sends_one_end_message_at_the_timelines_end()
+    {
+        var patch = _composition.MainPatch;
+        await PatchLoader.LoadAsync(patch, _composition, new FileSystemDataProvider(AppContext.BaseDirectory), "assets/patch.json");
+
+        for (var t = 0.0; t < 177.2; t += 0.5) Frame(patch, t);
+        Assert.Equal(0, _endMessages);
+        for (var t = 177.25; t < 180; t += 0.5) Frame(patch, t);
+
+        Assert.Equal(1, _endMessages);
+        Assert.DoesNotContain("[ERR]", _output.ToString());
+    }
+
+    [Fact]
+    public void Every_operator_runs_in_a_frame_through_its_trigger_and_value_links()
+    {
+        const string fragment = "precision mediump float;\nuniform float u_time;\nuniform vec3 tint; // @Color @Default(1, 0.5, 0)\n// uniform float hidden;\n" +
+                                "out vec4 color;\nlayout(location = 1) out vec4 glow;\nvoid main() { color = vec4(tint, 1.0); glow = color; }";
+        var patch = Load($$"""
+            { "Name": "All", "Operators": [
+                { "Id": "loop", "Type": "MainLoopOperator" }, { "Id": "cursor", "Type": "FwfCursorManagerOperator" },
+                { "Id": "music", "Type": "AudioPlayerOperator" }, { "Id": "tl", "Type": "TimelineOperator" },
+                { "Id": "tex", "Type": "TextureOperator" }, { "Id": "sh", "Type": "CustomShaderOperator", "Values": { "FragmentShader": {{JsonSerializer.Serialize(fragment)}} } },
+                { "Id": "stt", "Type": "ShaderToTextureOperator" }, { "Id": "rect", "Type": "FullscreenRectangleOperator" },
+                { "Id": "demo", "Type": "RasterMagicDemo" }, { "Id": "end", "Type": "EndDemoOperator" } ],
+              "Links": [
+                { "SourceId": "loop", "SourcePort": "Trigger", "TargetId": "tl", "TargetPort": "Render" },
+                { "SourceId": "tl", "SourcePort": "Trigger", "TargetId": "tex", "TargetPort": "Render" },
+                { "SourceId": "tex", "SourcePort": "Trigger", "TargetId": "sh", "TargetPort": "Render" },
+                { "SourceId": "sh", "SourcePort": "Trigger", "TargetId": "stt", "TargetPort": "Render" },
+                { "SourceId": "sh", "SourcePort": "Shader", "TargetId": "stt", "TargetPort": "Shader" },
+                { "SourceId": "stt", "SourcePort": "Trigger", "TargetId": "rect", "TargetPort": "Render" },
+                { "SourceId": "stt", "SourcePort": "Texture", "TargetId": "rect", "TargetPort": "Texture" },
+                { "SourceId": "rect", "SourcePort": "Trigger", "TargetId": "demo", "TargetPort": "Render" },
+                { "SourceId": "demo", "SourcePort": "Trigger", "TargetId": "end", "TargetPort": "Render" } ],
+              "Systems": [ "OperatorProcessingSystem" ] }
+            """);
+        patch.RenderContext = NoOpRenderContext.Create();
+
+        Frame(patch, 1);
+
+        Assert.Equal(1, _endMessages);
+        Assert.Equal(new Vec3(1, 0.5f, 0), ((ValuePort<Vec3>)Port(patch, "CustomShaderOperator", "tint")).Value);
+        Assert.DoesNotContain(patch.Entities.OfType<Operator>().SelectMany(Ports), p => p.Name is "u_time" or "hidden");
+        Assert.IsType<ValuePort<TextureRef?>>(Port(patch, "ShaderToTextureOperator", "Texture1"));
+        Assert.NotNull(((ValuePort<TextureRef?>)Port(patch, "FullscreenRectangleOperator", "Texture")).Value);
+        Assert.DoesNotContain("[ERR]", _output.ToString());
+    }
+
+    [Theory]
+    [InlineData("Off", 1f, true)]
+    [InlineData("Loop", 0.25f, false)]
+    [InlineData("Mirror", 0.75f, true)]
+    public void Timeline_maps_time_by_its_repeat_mode_for_its_clips(string mode, float red, bool ready)
+    {
+        var patch = Load($$"""
+            { "Name": "T", "Operators": [
+                { "Id": "loop", "Type": "MainLoopOperator" }, { "Id": "rect", "Type": "FullscreenRectangleOperator" },
+                { "Id": "cursor", "Type": "FwfCursorManagerOperator" },
+                { "Id": "tl", "Type": "TimelineOperator", "State": { "RepeatMode": "{{mode}}", "Duration": 2,
+                  "Clips": [ { "OperatorId": "rect", "PortName": "R", "Keyframes": [
+                    { "Time": 0, "Value": 0, "Kind": "Linear" }, { "Time": 2, "Value": 1, "Kind": "Linear" } ] } ],
+                  "DiscreteClips": [ { "OperatorId": "cursor", "PortName": "Ready", "Keys": [
+                    { "Time": 0, "ValueJson": "false" }, { "Time": 1, "ValueJson": "true" } ] } ] } } ],
+              "Links": [ { "SourceId": "loop", "SourcePort": "Trigger", "TargetId": "tl", "TargetPort": "Render" } ],
+              "Systems": [ "OperatorProcessingSystem" ] }
+            """);
+
+        Frame(patch, 2.5);
+
+        Assert.Equal(red, ((ValuePort<float>)Port(patch, "FullscreenRectangleOperator", "R")).Value, 3);
+        Assert.Equal(ready, ((ValuePort<bool>)Port(patch, "FwfCursorManagerOperator", "Ready")).Value);
+    }
+
+    [Fact]
+    public void Shader_dialect_accepts_only_es300_and_drops_its_version_line()
+    {
+        Assert.Null(ShaderSourceDialect.FindViolation("#version 300 es\nout vec4 c; // no varying here\nvoid main() {}"));
+        Assert.Contains("'#version 330 core'", ShaderSourceDialect.FindViolation("#version 330 core\nvoid main() {}"));
+        Assert.Contains("'gl_FragColor'", ShaderSourceDialect.FindViolation("void main() { gl_FragColor = vec4(1.0); }"));
+        Assert.Contains("'texture2D'", ShaderSourceDialect.FindViolation("vec4 c = texture2D (t, uv);"));
+        Assert.Equal("#version 330 core\n\nvoid main() {}", ShaderCompiler.PrepareShaderSource("#version 300 es\nvoid main() {}").Source);
+    }
+
+    [Fact]
+    public void Link_log_lines_are_shifted_back_by_the_one_injected_line() =>
+        Assert.Equal("ERROR: 0:4: x", ShaderCompiler.NormalizeShaderInfoLog("ERROR: 0:5: x", true, true));
+}
+
+/// <summary>A render context that draws nothing: every call and out value is its type's default, and the uniforms are empty.</summary>
+public class NoOpRenderContext : DispatchProxy
+{
+    public static IRenderContext Create() => Create<IRenderContext, NoOpRenderContext>();
+
+    protected override object? Invoke(MethodInfo? method, object?[]? args)
+    {
+        foreach (var p in method!.GetParameters().Where(p => p.IsOut))
+            args![p.Position] = Activator.CreateInstance(p.ParameterType.GetElementType()!);
+        return method.ReturnType == typeof(IReadOnlyDictionary<string, object>) ? new Dictionary<string, object>()
+            : method.ReturnType.IsValueType && method.ReturnType != typeof(void) ? Activator.CreateInstance(method.ReturnType) : null;
+    }
+}
