@@ -141,7 +141,7 @@ public sealed class PatchTests : IListener<EndDemoRequestedMessage>, IDisposable
 
     [Fact]
     public void Link_log_lines_are_shifted_back_by_the_one_injected_line() =>
-        Assert.Equal("ERROR: 0:4: x", ShaderCompiler.NormalizeShaderInfoLog("ERROR: 0:5: x", true, true));
+        Assert.Equal("0:4(1): error: x", ShaderCompiler.NormalizeShaderInfoLog("0:5(1): error: x", true, true));
 }
 
 /// <summary>A render context that draws nothing: every call and out value is its type's default, and the uniforms are empty.</summary>

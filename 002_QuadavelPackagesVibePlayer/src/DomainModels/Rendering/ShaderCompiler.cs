@@ -91,12 +91,8 @@ internal static class ShaderCompiler
     {
         if (!vertexInjectedVersionLine && !fragmentInjectedVersionLine) return infoLog;
 
-        var normalized = infoLog;
-        // A link log mixes both stages, which were shifted by the same one line, so it is
-        // remapped once.
-        if (vertexInjectedVersionLine || fragmentInjectedVersionLine)
-            normalized = RemapInjectedVersionLine(normalized);
-        return normalized;
+        // A link log mixes both stages, each shifted by the same one line, so it is remapped once.
+        return RemapInjectedVersionLine(infoLog);
     }
 
     private static string NormalizeShaderInfoLog(string infoLog, bool injectedVersionLine)
@@ -118,8 +114,9 @@ internal static class ShaderCompiler
     }
 
     /// <summary>
-    /// Matches forms such as "ERROR: 0:12:" (prefix "ERROR: 0:", suffix ":") and "0(12)" (prefix
-    /// "0(", suffix ")"). Only the line group is rewritten.
+    /// Matches forms such as "ERROR: 0:12:" (prefix "ERROR: 0:", suffix ":"), "0(12)" (prefix
+    /// "0(", suffix ")") and Mesa's "0:12(5):" (prefix "0:", suffix "("). Only the line group is
+    /// rewritten.
     /// </summary>
-    private static readonly Regex ShaderLinePattern = new(@"(?<prefix>(?:0|ERROR):\s*\d+:|0\()(?<line>\d+)(?<suffix>\)|:)", RegexOptions.CultureInvariant);
+    private static readonly Regex ShaderLinePattern = new(@"(?<prefix>(?:0|ERROR):\s*\d+:|0\(|\b0:)(?<line>\d+)(?<suffix>\)|:|\()", RegexOptions.CultureInvariant);
 }
