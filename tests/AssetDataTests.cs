@@ -51,11 +51,9 @@ public class AssetDataTests : IDisposable
         Write("assets/data/blob.bin", "payload");
         Write("assets/song.mp3", "mp3 bytes");
         var lookup = new CachedVibeAssetLookup();
-        var progress = new LoadingProgress();
 
-        await AssetPreloadOrchestrator.LoadManifestAsync(new FileSystemDataProvider(_dir), null!, lookup, progress);
+        await AssetPreloadOrchestrator.LoadManifestAsync(new FileSystemDataProvider(_dir), null!, lookup);
 
-        Assert.True(progress.IsComplete);
         Assert.Equal("payload"u8.ToArray(), lookup.TryGetAsset<DataAsset>(dataKey)!.Bytes);
         if (manifest.Contains("Audio"))
             Assert.Equal(".mp3", lookup.TryGetAsset<AudioSampleAsset>("song")!.StreamExtension);
