@@ -12,7 +12,7 @@ public sealed partial class LauncherSettingsStore
 
     public static LauncherSettingsStore For(string group, string demo) =>
         new LauncherSettingsStore(Path.Combine(
-            Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), SafeName(group), SafeName(demo)));
+            Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.DoNotVerify), SafeName(group), SafeName(demo)));
 
     /// <summary>Loads the persisted settings, or null if there are none (or they're unreadable).</summary>
     public PlayerOptions? Load()

@@ -139,7 +139,7 @@ public static class Program
     /// <summary>Sends the console output to a file, relative to the app data directory.</summary>
     private static void RedirectConsole(string logFile)
     {
-        var path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), logFile);
+        var path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.DoNotVerify), logFile);
         Directory.CreateDirectory(Path.GetDirectoryName(path)!);
         Console.SetOut(new StreamWriter(path) { AutoFlush = true });
     }
