@@ -91,13 +91,15 @@ public class AudioTests
     [DllImport("libc", EntryPoint = "setenv")]
     private static extern int SetNativeEnvironment(string name, string value, int overwrite);
 
-    /// <summary>OpenAL on its null driver, which mixes in real time without a sound card. OpenAL
-    /// reads the driver from the native environment, which Environment.SetEnvironmentVariable does not reach.</summary>
-    private static OpenAlAudioService NullDeviceAudio()
-    {
-        SetNativeEnvironment("ALSOFT_DRIVERS", "null", 1);
-        return new OpenAlAudioService(new EventAggregatorService(new ConsoleLogService()));
-    }
+    /// <summary>
+    /// Every OpenAL device of the tests is on the null driver, which mixes in real time without a
+    /// sound card. OpenAL reads the driver once, from the native environment, which
+    /// Environment.SetEnvironmentVariable does not reach, so it is set before any test runs.
+    /// </summary>
+    [System.Runtime.CompilerServices.ModuleInitializer]
+    internal static void UseTheNullDriver() => SetNativeEnvironment("ALSOFT_DRIVERS", "null", 1);
+
+    private static OpenAlAudioService NullDeviceAudio() => new(new EventAggregatorService(new ConsoleLogService()));
 
     /// <summary>Writes silence and counts the frames the mixer pulled.</summary>
     private sealed class CountingProvider : IAudioProvider
