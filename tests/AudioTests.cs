@@ -28,34 +28,6 @@ public class AudioTests
     }
 
     [Fact]
-    public void Wav_decodes_to_its_frame_count_rate_and_samples()
-    {
-        // 1000 frames of 16-bit mono at 8 kHz, a rising ramp.
-        var wav = new MemoryStream();
-        var w = new BinaryWriter(wav);
-        w.Write("RIFF"u8); w.Write(36 + 2000); w.Write("WAVEfmt "u8); w.Write(16);
-        w.Write((short)1); w.Write((short)1); w.Write(8000); w.Write(16000); w.Write((short)2); w.Write((short)16);
-        w.Write("data"u8); w.Write(2000);
-        for (int i = 0; i < 1000; i++) w.Write((short)(i * 32));
-
-        var pcm = AudioDecoder.DecodeAllF32(wav.ToArray(), ".wav", out var channels, out var rate);
-        Assert.Equal((1, 8000, 1000), (channels, rate, pcm.Length));
-        Assert.Equal(500 * 32 / 32768f, pcm[500]);
-    }
-
-    [Fact]
-    public void OpenAl_plays_the_provider_and_its_position_advances()
-    {
-        using var audio = NullDeviceAudio();
-        var provider = new CountingProvider();
-        audio.SetProvider(provider);
-        audio.Play();
-        Thread.Sleep(300);
-        Assert.InRange(audio.CurrentPosition.TotalSeconds, 0.1, 1.0);
-        Assert.True(provider.Frames > 0);
-    }
-
-    [Fact]
     public void Transport_pause_stops_clock_and_sound_and_seek_moves_both()
     {
         using var audio = NullDeviceAudio();

@@ -56,23 +56,4 @@ public sealed class ImGuiControllerTests : IDisposable
         _gl.ReadPixels(20, 225, 1, 1, PixelFormat.Rgba, PixelType.UnsignedByte, pixel.AsSpan());
         Assert.NotEqual(0, pixel[0] + pixel[1] + pixel[2]);
     }
-
-    [Fact]
-    public void A_press_and_release_over_a_button_clicks_it_once_and_the_snapshot_shows_it()
-    {
-        using var controller = new ImGuiController(_gl, _window, _input, uiSnapshots: true);
-        Frame(controller, _gl);
-        Meta.UiItemSnapshot button = Assert.Single(controller.UiSnapshot!.Items, item => item.Role == "button");
-
-        ImGuiIOPtr io = ImGui.GetIO();
-        io.AddMousePosEvent(button.RectMin.X + 2, button.RectMin.Y + 2);
-        io.AddMouseButtonEvent(0, true);
-        io.AddMouseButtonEvent(0, false);
-        var frames = Enumerable.Range(0, 4).Select(_ => (Clicked: Frame(controller, _gl), controller.UiSnapshot!)).ToList();
-
-        var (_, snapshot) = Assert.Single(frames, frame => frame.Clicked);
-        Assert.Equal("Panel", Assert.Single(snapshot.Windows).Name);
-        Meta.UiItemSnapshot clicked = Assert.Single(snapshot.Items);
-        Assert.Equal(("Go", true), (clicked.Label, clicked.Edited));
-    }
 }

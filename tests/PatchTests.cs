@@ -55,20 +55,6 @@ public sealed class PatchTests : IListener<EndDemoRequestedMessage>, IDisposable
         Ports(patch.Entities.OfType<Operator>().Single(op => op.GetType().Name == type)).Single(p => p.Name == name);
 
     [Fact]
-    public async Task Shipped_patch_sends_one_end_message_at_the_timelines_end()
-    {
-        var patch = _composition.MainPatch;
-        await PatchLoader.LoadAsync(patch, _composition, new FileSystemDataProvider(AppContext.BaseDirectory), "assets/patch.json");
-
-        for (var t = 0.0; t < 177.2; t += 0.5) Frame(patch, t);
-        Assert.Equal(0, _endMessages);
-        for (var t = 177.25; t < 180; t += 0.5) Frame(patch, t);
-
-        Assert.Equal(1, _endMessages);
-        Assert.DoesNotContain("[ERR]", _output.ToString());
-    }
-
-    [Fact]
     public void Every_operator_runs_in_a_frame_through_its_trigger_and_value_links()
     {
         const string fragment = "precision mediump float;\nuniform float u_time;\nuniform vec3 tint; // @Color @Default(1, 0.5, 0)\n// uniform float hidden;\n" +

@@ -1,3 +1,5 @@
+using Quadavel.Packages.Vibe.Player.Assets;
+using Quadavel.Packages.Vibe.Player.Services;
 using Xunit;
 
 namespace Quadavel.Packages.Vibe.Player.Tests;
@@ -27,26 +29,84 @@ public class StartTests : IDisposable
         return executable;
     }
 
+    /// <summary>Plays for <paramref name="seconds"/>, then ends the demo.</summary>
+    private static string ShortPatch(int seconds) => $$"""
+        { "Name": "Main",
+          "Operators": [
+            { "Id": "loop", "Type": "MainLoopOperator" },
+            { "Id": "tl", "Type": "TimelineOperator", "State": { "RepeatMode": "Off", "Duration": {{seconds}} } },
+            { "Id": "end", "Type": "EndDemoOperator" } ],
+          "Links": [
+            { "SourceId": "loop", "SourcePort": "Trigger", "TargetId": "tl", "TargetPort": "Render" },
+            { "SourceId": "tl", "SourcePort": "Ended", "TargetId": "end", "TargetPort": "Render" } ],
+          "Systems": [ "OperatorProcessingSystem" ] }
+        """;
+
+    /// <summary>Starts the copy in a small window with <paramref name="options"/> and the test's own data folder.</summary>
+    private (int Code, string Output) Play(string executable, string[] options, string[]? keys = null) =>
+        PlayerProcess.Run(["--skip-launcher", "--windowed", "--resolution", "320x240", .. options],
+            new Dictionary<string, string> { ["XDG_DATA_HOME"] = Path.Combine(_dir, "data"), ["ALSOFT_DRIVERS"] = "null" },
+            executable, keys: keys);
+
     [Fact]
     public void The_player_plays_a_short_patch_and_exits_when_it_ends()
     {
-        var executable = CopyPlayerWith("""
-            { "Name": "Main",
-              "Operators": [
-                { "Id": "loop", "Type": "MainLoopOperator" },
-                { "Id": "tl", "Type": "TimelineOperator", "State": { "RepeatMode": "Off", "Duration": 1 } },
-                { "Id": "end", "Type": "EndDemoOperator" } ],
-              "Links": [
-                { "SourceId": "loop", "SourcePort": "Trigger", "TargetId": "tl", "TargetPort": "Render" },
-                { "SourceId": "tl", "SourcePort": "Ended", "TargetId": "end", "TargetPort": "Render" } ],
-              "Systems": [ "OperatorProcessingSystem" ] }
-            """);
-
-        var (code, output) = PlayerProcess.Run(["--skip-launcher", "--windowed", "--resolution", "320x240", "--profile"],
-            new Dictionary<string, string> { ["XDG_DATA_HOME"] = Path.Combine(_dir, "data"), ["ALSOFT_DRIVERS"] = "null" },
-            executable);
+        var (code, output) = Play(CopyPlayerWith(ShortPatch(1)), []);
 
         Assert.True(code == 0, output);
+        Assert.Contains("[Assets] Reading from folder", output);
+    }
+
+    [Fact]
+    public void Profile_prints_the_load_stages()
+    {
+        var (code, output) = Play(CopyPlayerWith(ShortPatch(1)), ["--profile"]);
+
+        Assert.True(code == 0, output);
+        Assert.Contains("[Profile] load: asset manifest", output);
+        Assert.Contains("[Profile] load: patch setup", output);
         Assert.Contains("[Profile] load: ready", output);
+    }
+
+    [Fact]
+    public void Log_sends_the_console_output_to_the_file_under_the_app_data_folder()
+    {
+        var (code, output) = Play(CopyPlayerWith(ShortPatch(1)), ["--log", "vibe/player.log"]);
+
+        Assert.True(code == 0, output);
+        Assert.DoesNotContain("[Assets]", output);
+        Assert.Contains("[Assets] Reading from folder", File.ReadAllText(Path.Combine(_dir, "data", "vibe", "player.log")));
+    }
+
+    [Fact]
+    public void T_with_stats_prints_the_timing_report_of_60_frames()
+    {
+        var (code, output) = Play(CopyPlayerWith(ShortPatch(4)), ["--stats"], ["t"]);
+
+        Assert.True(code == 0, output);
+        Assert.Contains("[Timing] 60 frames: patch", output);
+    }
+
+    [Fact]
+    public void A_failed_load_is_reported_and_Escape_then_exits_cleanly()
+    {
+        var executable = CopyPlayerWith(ShortPatch(1));
+        File.WriteAllText(Path.Combine(_dir, "player", "assets", "assets.list"), "assets/patch.json\nassets/missing.png\n");
+
+        var (code, output) = Play(executable, [], ["Escape"]);
+
+        Assert.True(code == 0, output);
+        Assert.Contains("[Demo] Loading error: The assets in folder", output);
+        Assert.Contains("missing: assets/missing.png", output);
+    }
+
+    [Fact]
+    public async Task The_content_keeps_the_configs_aspect_ratio_with_bars_as_the_canvas_is_resized()
+    {
+        var config = await AssetPreloadOrchestrator.LoadConfigAsync(new FileSystemDataProvider(AppContext.BaseDirectory));
+        var ratio = config!.Settings.AspectRatioValue;
+
+        Assert.Equal((0, 75, 800, 450), ViewportFit.Letterbox(800, 600, ratio));
+        Assert.Equal((160, 0, 960, 540), ViewportFit.Letterbox(1280, 540, ratio));
     }
 }

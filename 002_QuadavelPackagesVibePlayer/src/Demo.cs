@@ -419,8 +419,9 @@ public class Demo : IDisposable, IListener<EndDemoRequestedMessage>
         _patch?.Dispose();
         _loaderScreen?.Dispose();
         // Assets are unloaded through a loading context built on the render context, so the render
-        // context is disposed last.
-        if (_renderContext is { } rc)
+        // context is disposed last. Without loaded assets there is nothing to unload, and a source
+        // that failed to open is not opened again.
+        if (_renderContext is { } rc && _composition.AssetLookup.GetLoadedKeys<Asset>().Count > 0)
         {
             _composition.AssetLookup.UnloadAll(new LoadingContext(rc, _composition.DataProvider));
         }

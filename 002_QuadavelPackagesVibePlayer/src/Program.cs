@@ -144,14 +144,17 @@ public static class Program
         Console.SetOut(new StreamWriter(path) { AutoFlush = true });
     }
 
-    /// <summary>The demo's config, or null without one (or without assets, which the demo reports itself).</summary>
+    /// <summary>
+    /// The demo's config, or null without one (or without assets, or with incomplete ones, which the
+    /// demo reports itself).
+    /// </summary>
     private static ProjectConfig? ReadConfig()
     {
         try
         {
             return AssetPreloadOrchestrator.LoadConfigAsync(AssetSource.Open()).GetAwaiter().GetResult();
         }
-        catch (IOException)
+        catch (Exception e) when (e is IOException or InvalidDataException)
         {
             return null;
         }

@@ -62,27 +62,17 @@ public enum ImTextureStatus { Ok, Destroyed, WantCreate, WantUpdates, WantDestro
 
 public enum ImTextureFormat { RGBA32 }
 
-public enum ImGuiCol
-{
-    Text,
-    TextDisabled,
-    WindowBg,
-    PopupBg,
-    TitleBg,
-    FrameBg,
-    FrameBgHovered,
-    Button,
-    ButtonHovered,
-    ButtonActive,
-    Header,
-    HeaderHovered,
-    CheckMark,
-}
+/// <summary>
+/// Holds no members: a value is passed as its index in stubs/cimgui/cimgui.h, e.g.
+/// (ImGuiCol)0 for ImGuiCol_Text.
+/// </summary>
+public enum ImGuiCol { }
 
 /// <summary>
-/// Alpha takes a float, the others a Vec2.
+/// Holds no members: a value is passed as its index in stubs/cimgui/cimgui.h.
+/// ImGuiStyleVar_Alpha (0) takes a float, the others a Vec2.
 /// </summary>
-public enum ImGuiStyleVar { Alpha, WindowPadding, FramePadding, ItemSpacing }
+public enum ImGuiStyleVar { }
 
 /// <summary>
 /// The native side drops key events, so these values are this side's alone. Letters, digits and

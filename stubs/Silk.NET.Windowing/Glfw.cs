@@ -33,8 +33,8 @@ internal static unsafe class GlfwNative
 {
     private const string Lib = "libglfw.so.3";
 
-    public const int Focused = 0x20001, Iconified = 0x20002, Resizable = 0x20003, Visible = 0x20004,
-        Decorated = 0x20005, Floating = 0x20007, Maximized = 0x20008, Samples = 0x2100D,
+    public const int Iconified = 0x20002, Resizable = 0x20003, Visible = 0x20004,
+        Decorated = 0x20005, Floating = 0x20007, Samples = 0x2100D,
         ContextVersionMajor = 0x22002, ContextVersionMinor = 0x22003, ForwardCompat = 0x22006,
         Profile = 0x22008, CoreProfile = 0x32001, Cursor = 0x33001, CursorNormal = 0x34001,
         ArrowCursor = 0x36001, DontCare = -1;
@@ -97,13 +97,11 @@ internal static unsafe class GlfwNative
     [DllImport(Lib)] public static extern void glfwHideWindow(nint window);
     [DllImport(Lib)] public static extern void glfwFocusWindow(nint window);
     [DllImport(Lib)] public static extern void glfwIconifyWindow(nint window);
-    [DllImport(Lib)] public static extern void glfwMaximizeWindow(nint window);
     [DllImport(Lib)] public static extern void glfwRestoreWindow(nint window);
     [DllImport(Lib)] public static extern int glfwGetWindowAttrib(nint window, int attrib);
     [DllImport(Lib)] public static extern nint glfwGetWindowMonitor(nint window);
     [DllImport(Lib)] public static extern void glfwSetWindowMonitor(nint window, nint monitor, int x, int y, int width, int height, int refreshRate);
     [DllImport(Lib)] public static extern nint* glfwGetMonitors(out int count);
-    [DllImport(Lib)] public static extern nint glfwGetMonitorName(nint monitor);
     [DllImport(Lib)] public static extern void glfwGetMonitorPos(nint monitor, out int x, out int y);
     [DllImport(Lib)] public static extern VidMode* glfwGetVideoMode(nint monitor);
     [DllImport(Lib)] public static extern VidMode* glfwGetVideoModes(nint monitor, out int count);

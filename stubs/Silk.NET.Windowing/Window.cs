@@ -11,7 +11,7 @@ using Silk.NET.Maths;
 
 namespace Silk.NET.Windowing;
 
-public enum WindowState { Normal, Minimized, Maximized, Fullscreen }
+public enum WindowState { Normal, Minimized, Fullscreen }
 
 public enum WindowBorder { Resizable, Fixed, Hidden }
 
@@ -45,35 +45,31 @@ public struct WindowOptions
     /// </summary>
     public VideoMode VideoMode { get; set; }
     public IGLContext? SharedContext { get; set; }
-    public bool ShouldSwapAutomatically { get; set; }
 
     public static WindowOptions Default => new()
     {
         Position = new(50, 50), Size = new(1280, 720), Title = "Window",
-        IsVisible = true, VSync = true, ShouldSwapAutomatically = true
+        IsVisible = true, VSync = true
     };
 }
 
 public interface IView : IGLContextSource, INativeWindowSource, IDisposable
 {
     event Action? Load;
-    event Action<double>? Update;
     event Action<double>? Render;
     event Action<Vector2D<int>>? Resize;
     event Action<Vector2D<int>>? FramebufferResize;
     event Action? Closing;
     event Action<bool>? FocusChanged;
-    nint Handle { get; }
     Vector2D<int> Size { get; }
     Vector2D<int> FramebufferSize { get; }
-    bool VSync { get; set; }
     bool IsClosing { get; }
     /// <summary>
     /// Creates the native window and its context (made current), then raises Load.
     /// </summary>
     void Initialize();
     /// <summary>
-    /// Initializes, then loops events, Update, Render and a swap until closing; raises Closing last.
+    /// Initializes, then loops events, Render and a swap until closing; raises Closing last.
     /// </summary>
     void Run();
     void DoEvents();
@@ -99,7 +95,6 @@ public interface IWindow : IView
 public interface IMonitor
 {
     int Index { get; }
-    string Name { get; }
     Rectangle<int> Bounds { get; }
     VideoMode VideoMode { get; }
     IEnumerable<VideoMode> GetAllVideoModes();
@@ -130,8 +125,6 @@ public static unsafe class Monitor
 
 internal sealed unsafe record GlfwMonitor(nint Handle, int Index) : IMonitor
 {
-    public string Name => Marshal.PtrToStringUTF8(GlfwNative.glfwGetMonitorName(Handle)) ?? "";
-
     public Rectangle<int> Bounds
     {
         get
@@ -197,7 +190,6 @@ internal sealed unsafe class GlfwWindow(WindowOptions options) : IWindow
     private Vector2D<int> _windowedPos, _windowedSize;
 
     public event Action? Load;
-    public event Action<double>? Update;
     public event Action<double>? Render;
     public event Action<Vector2D<int>>? Resize;
     public event Action<Vector2D<int>>? FramebufferResize;
@@ -275,10 +267,8 @@ internal sealed unsafe class GlfwWindow(WindowOptions options) : IWindow
             double now = clock.Elapsed.TotalSeconds, delta = now - last;
             last = now;
             _context!.MakeCurrent();
-            Update?.Invoke(delta);
             Render?.Invoke(delta);
-            if (_options.ShouldSwapAutomatically)
-                _context.SwapBuffers();
+            _context.SwapBuffers();
         }
         Closing?.Invoke();
     }
@@ -364,7 +354,6 @@ internal sealed unsafe class GlfwWindow(WindowOptions options) : IWindow
     {
         get => GlfwNative.glfwGetWindowMonitor(Live) != 0 ? WindowState.Fullscreen
             : GlfwNative.glfwGetWindowAttrib(Handle, GlfwNative.Iconified) != 0 ? WindowState.Minimized
-            : GlfwNative.glfwGetWindowAttrib(Handle, GlfwNative.Maximized) != 0 ? WindowState.Maximized
             : WindowState.Normal;
         set
         {
@@ -381,9 +370,6 @@ internal sealed unsafe class GlfwWindow(WindowOptions options) : IWindow
                     break;
                 case WindowState.Minimized:
                     GlfwNative.glfwIconifyWindow(Handle);
-                    break;
-                case WindowState.Maximized:
-                    GlfwNative.glfwMaximizeWindow(Handle);
                     break;
                 case WindowState.Fullscreen:
                     EnterFullscreen((GlfwMonitor)Monitor!);

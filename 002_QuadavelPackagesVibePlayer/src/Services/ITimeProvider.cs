@@ -8,6 +8,5 @@ public interface ITimeProvider
     /// <summary>Pushes a transform that is popped when the returned scope is disposed.</summary>
     TimeScope PushScoped(TimeTransform transform);
 
-    void Push(TimeTransform transform);
     void Pop();
 }

@@ -3,27 +3,16 @@ namespace Quadavel.Packages.Vibe.Player.DomainModels.Assets;
 /// <summary>The kind of an imported light, stored as a u32 in <c>.vibe-light</c> files.</summary>
 public enum ImportedLightKind
 {
-    Directional,
-    Point,
-    Spot
 }
 
 /// <summary>The shading model of an imported material, stored as a byte in <c>.vibe-mesh</c> files.</summary>
 public enum SceneMaterialKind
 {
-    Unlit,
-    Phong,
-    Pbr
 }
 
 /// <summary>The role of a material's texture slot, stored as a byte in <c>.vibe-mesh</c> files.</summary>
 public enum SceneMaterialTextureKind
 {
-    BaseColor,
-    Normal,
-    MetallicRoughness,
-    Emissive,
-    Occlusion
 }
 
 /// <summary>The attributes a mesh's vertices carry, in the order they are laid out.</summary>
