@@ -56,4 +56,19 @@ public sealed class ImGuiControllerTests : IDisposable
         _gl.ReadPixels(20, 225, 1, 1, PixelFormat.Rgba, PixelType.UnsignedByte, pixel.AsSpan());
         Assert.NotEqual(0, pixel[0] + pixel[1] + pixel[2]);
     }
+
+    [Fact]
+    public void AddText_draws_the_text_before_the_tail_it_is_given()
+    {
+        using var controller = new ImGuiController(_gl, _window, _input);
+        controller.Update(1 / 60f);
+        ImDrawListPtr list = ImGui.GetForegroundDrawList();
+        int before = list.VtxBuffer.Size;
+
+        list.AddText(default, 13, new Vec2(0, 0), 0xFFFFFFFF, "abc", "c");
+
+        // One box of four vertices for each of "a" and "b".
+        Assert.Equal(before + 8, list.VtxBuffer.Size);
+        controller.Render();
+    }
 }

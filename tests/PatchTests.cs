@@ -88,6 +88,42 @@ public sealed class PatchTests : IListener<EndDemoRequestedMessage>, IDisposable
         Assert.IsType<ValuePort<TextureRef?>>(Port(patch, "ShaderToTextureOperator", "Texture1"));
         Assert.NotNull(((ValuePort<TextureRef?>)Port(patch, "FullscreenRectangleOperator", "Texture")).Value);
         Assert.DoesNotContain("[ERR]", _output.ToString());
+        Assert.Equal(new System.Numerics.Vector4(0, 0, 0, 1), patch.ClearColor);
+    }
+
+    [Fact]
+    public void A_shader_is_compiled_again_when_the_render_context_changes()
+    {
+        var patch = Load("""
+            { "Name": "S", "Operators": [ { "Id": "loop", "Type": "MainLoopOperator" }, { "Id": "sh", "Type": "CustomShaderOperator" } ],
+              "Links": [ { "SourceId": "loop", "SourcePort": "Trigger", "TargetId": "sh", "TargetPort": "Render" } ],
+              "Systems": [ "OperatorProcessingSystem" ] }
+            """);
+        patch.RenderContext = NoOpRenderContext.Create();
+        Frame(patch, 1);
+        var second = NoOpRenderContext.Create();
+        patch.RenderContext = second;
+        Frame(patch, 2);
+
+        Assert.Contains("UseShader", ((NoOpRenderContext)second).Calls);
+    }
+
+    [Fact]
+    public void A_switch_port_keeps_its_value_when_the_patch_gives_one_outside_its_options()
+    {
+        var patch = Load("""{ "Name": "V", "Operators": [ { "Id": "tex", "Type": "TextureOperator", "Values": { "Filter": "7" } } ], "Links": [], "Systems": [] }""");
+
+        Assert.Equal(TextureFilter.Linear, ((ValuePort<TextureFilter>)Port(patch, "TextureOperator", "Filter")).Value);
+    }
+
+    [Fact]
+    public void A_section_outside_any_operator_is_a_root_of_the_execution_tree()
+    {
+        var diagnostics = new Vibe.Diagnostics.OperatorDiagnosticsService();
+        diagnostics.PushOperator(OperatorExecutionDescriptorFactory.ForSection("draw call"));
+        diagnostics.PopOperator(null, 0);
+
+        Assert.Equal("draw call", Assert.Single(diagnostics.GetExecutionTree()).Label);
     }
 
     [Theory]
@@ -130,13 +166,16 @@ public sealed class PatchTests : IListener<EndDemoRequestedMessage>, IDisposable
         Assert.Equal("0:4(1): error: x", ShaderCompiler.NormalizeShaderInfoLog("0:5(1): error: x", true, true));
 }
 
-/// <summary>A render context that draws nothing: every call and out value is its type's default, and the uniforms are empty.</summary>
+/// <summary>A render context that draws nothing: every call and out value is its type's default, and the uniforms are empty. It keeps the names of the calls.</summary>
 public class NoOpRenderContext : DispatchProxy
 {
+    public readonly List<string> Calls = [];
+
     public static IRenderContext Create() => Create<IRenderContext, NoOpRenderContext>();
 
     protected override object? Invoke(MethodInfo? method, object?[]? args)
     {
+        Calls.Add(method!.Name);
         foreach (var p in method!.GetParameters().Where(p => p.IsOut))
             args![p.Position] = Activator.CreateInstance(p.ParameterType.GetElementType()!);
         return method.ReturnType == typeof(IReadOnlyDictionary<string, object>) ? new Dictionary<string, object>()

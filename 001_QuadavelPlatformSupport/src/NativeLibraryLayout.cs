@@ -11,7 +11,7 @@ namespace Quadavel.PlatformSupport;
 public static class NativeLibraryLayout
 {
     public static string CurrentRid { get; } =
-        $"win-{Architecture.X64.ToString().ToLowerInvariant()}";
+        $"win-{RuntimeInformation.ProcessArchitecture.ToString().ToLowerInvariant()}";
 
     public static string NativeDirectory(string baseDir) =>
         Path.Combine(baseDir, "runtimes", CurrentRid, "native");

@@ -642,8 +642,8 @@ public sealed partial class ImGuiController : IDisposable
         {
             Io.AddKeyEvent(imgui_key, true);
             // ImGui also needs the Mod_ keys set for shortcuts, so pressing either physical Shift,
-            // Ctrl or Alt updates the matching modifier as well.
-            AddAnyModKeyEvents(imgui_key, true);
+            // Ctrl, Alt or Super updates the matching modifier as well.
+            AddAnyModKeyEvents(kb, imgui_key);
         }
     }
 
@@ -653,24 +653,29 @@ public sealed partial class ImGuiController : IDisposable
         if ((int)imgui_key != 0) // 0 == ImGuiKey.None
         {
             Io.AddKeyEvent(imgui_key, false);
-            AddAnyModKeyEvents(imgui_key, false);
+            AddAnyModKeyEvents(kb, imgui_key);
         }
     }
-    private void AddAnyModKeyEvents(ImGuiKey key, bool down)
+    /// A modifier stays set while the other key of its pair is still held.
+    private void AddAnyModKeyEvents(IKeyboard kb, ImGuiKey key)
     {
         switch (key)
         {
             case ImGuiKey.LeftShift:
             case ImGuiKey.RightShift:
-                Io.AddKeyEvent(ImGuiKey.ModShift, down);
+                Io.AddKeyEvent(ImGuiKey.ModShift, kb.IsKeyPressed(Key.ShiftLeft) || kb.IsKeyPressed(Key.ShiftRight));
                 break;
             case ImGuiKey.LeftCtrl:
             case ImGuiKey.RightCtrl:
-                Io.AddKeyEvent(ImGuiKey.ModCtrl, down);
+                Io.AddKeyEvent(ImGuiKey.ModCtrl, kb.IsKeyPressed(Key.ControlLeft) || kb.IsKeyPressed(Key.ControlRight));
                 break;
             case ImGuiKey.RightAlt:
             case ImGuiKey.LeftAlt:
-                Io.AddKeyEvent(ImGuiKey.ModAlt, down);
+                Io.AddKeyEvent(ImGuiKey.ModAlt, kb.IsKeyPressed(Key.AltLeft) || kb.IsKeyPressed(Key.AltRight));
+                break;
+            case ImGuiKey.LeftSuper:
+            case ImGuiKey.RightSuper:
+                Io.AddKeyEvent(ImGuiKey.ModSuper, kb.IsKeyPressed(Key.SuperLeft) || kb.IsKeyPressed(Key.SuperRight));
                 break;
         }
     }
@@ -705,8 +710,9 @@ public sealed partial class ImGuiController : IDisposable
             return;
         }
 
-        // The Silk.NET MouseButton value is passed straight through as the ImGui button index.
-        Io.AddMouseButtonEvent((int)btn, true);
+        // The Silk.NET MouseButton value is passed straight through as the ImGui button index;
+        // ImGui has five buttons, so any button past them is dropped.
+        if ((uint)btn < 5) Io.AddMouseButtonEvent((int)btn, true);
     }
 
     private void OnMouseUp(IMouse mouse, MouseButton btn)
@@ -716,7 +722,7 @@ public sealed partial class ImGuiController : IDisposable
             return;
         }
 
-        Io.AddMouseButtonEvent((int)btn, false);
+        if ((uint)btn < 5) Io.AddMouseButtonEvent((int)btn, false);
     }
 
     private void OnMouseScroll(IMouse mouse, ScrollWheel wheel)

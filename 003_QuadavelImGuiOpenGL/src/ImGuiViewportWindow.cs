@@ -173,24 +173,30 @@ namespace Quadavel.ImGuiOpenGL
 
         /// <summary>
         /// The cast relies on Silk's Left, Right and Middle values matching ImGui's button indices
-        /// 0, 1 and 2.
+        /// 0, 1 and 2; ImGui has five buttons, so any button past them is dropped.
         /// </summary>
-        private void OnMouseDown(IMouse mouse, Silk.NET.Input.MouseButton btn) => ImGui.GetIO().AddMouseButtonEvent((int)btn, true);
+        private void OnMouseDown(IMouse mouse, Silk.NET.Input.MouseButton btn)
+        {
+            if ((uint)btn < 5) ImGui.GetIO().AddMouseButtonEvent((int)btn, true);
+        }
 
-        private void OnMouseUp(IMouse mouse, Silk.NET.Input.MouseButton btn) => ImGui.GetIO().AddMouseButtonEvent((int)btn, false);
+        private void OnMouseUp(IMouse mouse, Silk.NET.Input.MouseButton btn)
+        {
+            if ((uint)btn < 5) ImGui.GetIO().AddMouseButtonEvent((int)btn, false);
+        }
 
         private void OnMouseScroll(IMouse mouse, Silk.NET.Input.ScrollWheel wheel) => ImGui.GetIO().AddMouseWheelEvent(wheel.X, wheel.Y);
 
-        private void OnKeyDown(IKeyboard kb, Key key, int scanCode) => SetKeyState(key, true);
+        private void OnKeyDown(IKeyboard kb, Key key, int scanCode) => SetKeyState(kb, key, true);
 
-        private void OnKeyUp(IKeyboard kb, Key key, int scanCode) => SetKeyState(key, false);
+        private void OnKeyUp(IKeyboard kb, Key key, int scanCode) => SetKeyState(kb, key, false);
 
         /// <summary>
         /// Characters outside the BMP arrive as two surrogates, which ImGui pairs up.
         /// </summary>
         private void OnKeyChar(IKeyboard kb, char ch) => ImGui.GetIO().AddInputCharacterUTF16((ushort)ch);
 
-        private static void SetKeyState(Key key, bool down)
+        private static void SetKeyState(IKeyboard kb, Key key, bool down)
         {
             ImGuiKey imKey = Convert.ToImguiKeyOrNone(key);
             // Keys without an ImGui mapping are dropped.
@@ -200,17 +206,20 @@ namespace Quadavel.ImGuiOpenGL
             io.AddKeyEvent(imKey, down);
 
             // ImGui tracks modifier state separately, so either physical key also drives the Mod
-            // flag.
+            // flag, which stays set while the other key of the pair is held.
             switch (imKey)
             {
                 case ImGuiKey.LeftShift or ImGuiKey.RightShift:
-                    io.AddKeyEvent(ImGuiKey.ModShift, down);
+                    io.AddKeyEvent(ImGuiKey.ModShift, kb.IsKeyPressed(Key.ShiftLeft) || kb.IsKeyPressed(Key.ShiftRight));
                     break;
                 case ImGuiKey.LeftCtrl or ImGuiKey.RightCtrl:
-                    io.AddKeyEvent(ImGuiKey.ModCtrl, down);
+                    io.AddKeyEvent(ImGuiKey.ModCtrl, kb.IsKeyPressed(Key.ControlLeft) || kb.IsKeyPressed(Key.ControlRight));
                     break;
                 case ImGuiKey.LeftAlt or ImGuiKey.RightAlt:
-                    io.AddKeyEvent(ImGuiKey.ModAlt, down);
+                    io.AddKeyEvent(ImGuiKey.ModAlt, kb.IsKeyPressed(Key.AltLeft) || kb.IsKeyPressed(Key.AltRight));
+                    break;
+                case ImGuiKey.LeftSuper or ImGuiKey.RightSuper:
+                    io.AddKeyEvent(ImGuiKey.ModSuper, kb.IsKeyPressed(Key.SuperLeft) || kb.IsKeyPressed(Key.SuperRight));
                     break;
             }
         }

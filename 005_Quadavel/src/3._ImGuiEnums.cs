@@ -91,4 +91,5 @@ public enum ImGuiKey
     ModCtrl = 1 << 12,
     ModShift = 1 << 13,
     ModAlt = 1 << 14,
+    ModSuper = 1 << 15,
 }

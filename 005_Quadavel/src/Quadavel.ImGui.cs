@@ -734,9 +734,10 @@ namespace Quadavel
         public unsafe void AddText(ImFontPtr font, float font_size, Vec2 pos, uint col, string text_begin, string? text_end = null, float wrap_width = 0.0f, Vec4Ptr cpu_fine_clip_rect = default)
         {
             using var nativetext_begin_s = Convert.AsNativeString(text_begin);
-            using var nativetext_end_s = Convert.AsNativeString(text_end);
+            // text_end is the tail of text_begin that is not drawn, so its pointer lies in text_begin's own buffer.
+            byte* nativetext_end = text_end is null ? null : (byte*)nativetext_begin_s + System.Text.Encoding.UTF8.GetByteCount(text_begin.AsSpan(0, text_begin.Length - text_end.Length));
 
-            NativeImports.ImDrawList_AddTextImFontPtrEx(this, font, font_size, pos, col, nativetext_begin_s, nativetext_end_s, wrap_width, cpu_fine_clip_rect);
+            NativeImports.ImDrawList_AddTextImFontPtrEx(this, font, font_size, pos, col, nativetext_begin_s, nativetext_end, wrap_width, cpu_fine_clip_rect);
         }
     }
 }

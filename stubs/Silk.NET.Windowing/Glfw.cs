@@ -108,6 +108,7 @@ internal static unsafe class GlfwNative
     [DllImport(Lib)] public static extern nint glfwCreateStandardCursor(int shape);
     [DllImport(Lib)] public static extern void glfwSetCursor(nint window, nint cursor);
     [DllImport(Lib)] public static extern void glfwSetInputMode(nint window, int mode, int value);
+    [DllImport(Lib)] public static extern int glfwGetKey(nint window, int key);
     [DllImport(Lib)] public static extern nint glfwSetWindowSizeCallback(nint window, delegate* unmanaged<nint, int, int, void> callback);
     [DllImport(Lib)] public static extern nint glfwSetFramebufferSizeCallback(nint window, delegate* unmanaged<nint, int, int, void> callback);
     [DllImport(Lib)] public static extern nint glfwSetWindowFocusCallback(nint window, delegate* unmanaged<nint, int, void> callback);

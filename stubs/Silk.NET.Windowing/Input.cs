@@ -53,6 +53,10 @@ public interface IKeyboard
     /// A character outside the BMP comes as two calls, one per surrogate.
     /// </summary>
     event Action<IKeyboard, char>? KeyChar;
+    /// <summary>
+    /// Whether the key is held now; inside KeyDown and KeyUp this is already the new state.
+    /// </summary>
+    bool IsKeyPressed(Key key);
 }
 
 public interface IMouse
@@ -118,6 +122,8 @@ internal sealed class GlfwKeyboard : IKeyboard, IDisposable
     public event Action<IKeyboard, Key, int>? KeyDown;
     public event Action<IKeyboard, Key, int>? KeyUp;
     public event Action<IKeyboard, char>? KeyChar;
+
+    public bool IsKeyPressed(Key key) => GlfwNative.glfwGetKey(_window.Handle, (int)key) == 1;
 
     // GLFW actions: 0 release, 1 press, 2 repeat.
     private void OnKey(int key, int scancode, int action)

@@ -41,9 +41,16 @@ public partial class SelectablePort<TValue> : ValuePort<TValue>, ISelectionProvi
                                                                                                                   $"outside the allowed range: {value}");
     }
 
+    protected override void OnValueChanging(in TValue oldValue, in TValue value, ref bool cancel)
+    {
+        // A value not among the options throws before it is stored, so the port keeps its value.
+        if (GetIndexOfValue(value) < 0)
+            throw new ArgumentOutOfRangeException($"The value {value} is not among the options of the selectable port");
+        base.OnValueChanging(in oldValue, in value, ref cancel);
+    }
+
     protected override void OnValueChanged()
     {
-        // A value not among the options gives -1, which makes the setter throw.
         SelectedIndex = GetIndexOfValue(Value);
         base.OnValueChanged();
     }

@@ -110,22 +110,22 @@ public sealed class CustomShaderOperator : TriggerableOperator, IDynamicPortOwne
     }
 
     /// <summary>
-    /// Recompiles only when either source text differs from the last compile; unchanged text reuses
-    /// the current id.
+    /// Recompiles only when either source text or the render context differs from the last
+    /// compile; unchanged text in the same context reuses the current id.
     /// </summary>
     private void EnsureCompiled(IRenderContext ctx)
     {
         var vertSrc = VertexSource;
         var fragSrc = FragmentSource;
 
-        if (_currentShaderId is not null && vertSrc == _lastVertSrc && fragSrc == _lastFragSrc)
+        if (_currentShaderId is not null && ctx == _compiledInContext && vertSrc == _lastVertSrc && fragSrc == _lastFragSrc)
             return;
 
         var newId = ComputeShaderId(vertSrc, fragSrc);
         var outputs = GlslFragmentOutputParser.ParseOutputs(fragSrc);
 
         if (_currentShaderId is not null && _currentShaderId != newId)
-            ctx.DeleteShader(_currentShaderId);
+            _compiledInContext!.DeleteShader(_currentShaderId);
 
         // Compile callbacks can arrive after a newer compile has started; the generation check
         // drops results from older ones.

@@ -112,7 +112,7 @@ internal sealed class OperatorDiagnosticsService : IDiagnosticsService, IOperato
 
     private MutableExecutionNode SectionNodeFor(MutableExecutionNode? parent, string label)
     {
-        MutableExecutionNode? existing = parent?.Children
+        MutableExecutionNode? existing = (parent?.Children ?? _executionRoots)
             .FirstOrDefault(c => c.IsSection && c.Label == label);
         if (existing is not null)
             return existing;
@@ -126,7 +126,7 @@ internal sealed class OperatorDiagnosticsService : IDiagnosticsService, IOperato
             EntryIndex = -1
         };
 
-        parent?.Children.Add(section);
+        (parent?.Children ?? _executionRoots).Add(section);
         return section;
     }
 
