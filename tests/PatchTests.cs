@@ -18,6 +18,7 @@ public sealed class PatchTests : IListener<EndDemoRequestedMessage>, IDisposable
     private readonly TextWriter _console = Console.Out;
     private readonly StringWriter _output = new();
     private int _endMessages;
+    private float _endDuration;
 
     public PatchTests()
     {
@@ -31,7 +32,11 @@ public sealed class PatchTests : IListener<EndDemoRequestedMessage>, IDisposable
         _composition.Dispose();
     }
 
-    void IListener<EndDemoRequestedMessage>.OnDataReceived(in EndDemoRequestedMessage msg) => _endMessages++;
+    void IListener<EndDemoRequestedMessage>.OnDataReceived(in EndDemoRequestedMessage msg)
+    {
+        _endMessages++;
+        _endDuration = msg.Duration;
+    }
 
     private Patch Load(string json)
     {
@@ -65,7 +70,7 @@ public sealed class PatchTests : IListener<EndDemoRequestedMessage>, IDisposable
                 { "Id": "music", "Type": "AudioPlayerOperator" }, { "Id": "tl", "Type": "TimelineOperator" },
                 { "Id": "tex", "Type": "TextureOperator" }, { "Id": "sh", "Type": "CustomShaderOperator", "Values": { "FragmentShader": {{JsonSerializer.Serialize(fragment)}} } },
                 { "Id": "stt", "Type": "ShaderToTextureOperator" }, { "Id": "rect", "Type": "FullscreenRectangleOperator" },
-                { "Id": "demo", "Type": "RasterMagicDemo" }, { "Id": "end", "Type": "EndDemoOperator" } ],
+                { "Id": "demo", "Type": "RasterMagicDemo" }, { "Id": "end", "Type": "EndDemoOperator", "Values": { "Duration": 2 } } ],
               "Links": [
                 { "SourceId": "loop", "SourcePort": "Trigger", "TargetId": "tl", "TargetPort": "Render" },
                 { "SourceId": "tl", "SourcePort": "Trigger", "TargetId": "tex", "TargetPort": "Render" },
@@ -83,6 +88,7 @@ public sealed class PatchTests : IListener<EndDemoRequestedMessage>, IDisposable
         Frame(patch, 1);
 
         Assert.Equal(1, _endMessages);
+        Assert.Equal(2, _endDuration);
         Assert.Equal(new Vec3(1, 0.5f, 0), ((ValuePort<Vec3>)Port(patch, "CustomShaderOperator", "tint")).Value);
         Assert.DoesNotContain(patch.Entities.OfType<Operator>().SelectMany(Ports), p => p.Name is "u_time" or "hidden");
         Assert.IsType<ValuePort<TextureRef?>>(Port(patch, "ShaderToTextureOperator", "Texture1"));
@@ -124,6 +130,16 @@ public sealed class PatchTests : IListener<EndDemoRequestedMessage>, IDisposable
         diagnostics.PopOperator(null, 0);
 
         Assert.Equal("draw call", Assert.Single(diagnostics.GetExecutionTree()).Label);
+    }
+
+    [Fact]
+    public void A_sequencer_lane_keeps_clips_added_through_its_list_in_frame_order()
+    {
+        var lane = new DomainModels.Operators.Sequencer.SequencerLane();
+        lane.Clips.Add(new(3));
+        lane.Clips.Add(new(1));
+
+        Assert.Equal([1, 3], lane.Clips.Select(clip => clip.Frame));
     }
 
     [Theory]

@@ -29,13 +29,13 @@ public class StartTests : IDisposable
         return executable;
     }
 
-    /// <summary>Plays for <paramref name="seconds"/>, then ends the demo.</summary>
-    private static string ShortPatch(int seconds) => $$"""
+    /// <summary>Plays for <paramref name="seconds"/>, then ends the demo <paramref name="endAfter"/> seconds later.</summary>
+    private static string ShortPatch(int seconds, int endAfter = 0) => $$"""
         { "Name": "Main",
           "Operators": [
             { "Id": "loop", "Type": "MainLoopOperator" },
             { "Id": "tl", "Type": "TimelineOperator", "State": { "RepeatMode": "Off", "Duration": {{seconds}} } },
-            { "Id": "end", "Type": "EndDemoOperator" } ],
+            { "Id": "end", "Type": "EndDemoOperator", "Values": { "Duration": {{endAfter}} } } ],
           "Links": [
             { "SourceId": "loop", "SourcePort": "Trigger", "TargetId": "tl", "TargetPort": "Render" },
             { "SourceId": "tl", "SourcePort": "Ended", "TargetId": "end", "TargetPort": "Render" } ],
@@ -51,10 +51,12 @@ public class StartTests : IDisposable
     [Fact]
     public void The_player_plays_a_short_patch_and_exits_when_it_ends()
     {
-        var (code, output) = Play(CopyPlayerWith(ShortPatch(1)), []);
+        var started = System.Diagnostics.Stopwatch.StartNew();
+        var (code, output) = Play(CopyPlayerWith(ShortPatch(1, endAfter: 2)), []);
 
         Assert.True(code == 0, output);
         Assert.Contains("[Assets] Reading from folder", output);
+        Assert.True(started.Elapsed >= TimeSpan.FromSeconds(3), $"{started.Elapsed}");
     }
 
     [Fact]

@@ -64,6 +64,7 @@ public class Demo : IDisposable, IListener<EndDemoRequestedMessage>
     private bool _playbackPrepared;
     private bool _stopped;
     private bool _endedNaturally;
+    private long _endAt = long.MaxValue; // Stopwatch timestamp at which a requested end takes effect
 
     private Composition _composition;
 
@@ -118,12 +119,12 @@ public class Demo : IDisposable, IListener<EndDemoRequestedMessage>
     private bool IsProfilingEnabled => _options?.Profile == true;
 
     /// <summary>
-    /// Returns false once the end-demo message has set _stopped, or while there is no render
-    /// context. In every other case it returns true.
+    /// Returns false once the end-demo message has set _stopped or its Duration has passed, or
+    /// while there is no render context. In every other case it returns true.
     /// </summary>
     public bool Tick()
     {
-        if (_stopped || _renderContext == null)
+        if (_stopped || _renderContext == null || Stopwatch.GetTimestamp() >= _endAt)
         {
             return false;
         }
@@ -431,9 +432,11 @@ public class Demo : IDisposable, IListener<EndDemoRequestedMessage>
 
     void IListener<EndDemoRequestedMessage>.OnDataReceived(in EndDemoRequestedMessage msg)
     {
-        // Setting _stopped makes the next Tick return false.
+        // Setting _stopped makes the next Tick return false; a Duration moves that Tick later. An
+        // earlier request keeps its end.
         _endedNaturally = true;
-        _stopped = true;
+        if (msg.Duration <= 0) _stopped = true;
+        else _endAt = Math.Min(_endAt, Stopwatch.GetTimestamp() + (long)(msg.Duration * Stopwatch.Frequency));
     }
 
     private async Task LoadAssetsAsync()

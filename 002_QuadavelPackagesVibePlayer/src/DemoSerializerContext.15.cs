@@ -288,8 +288,6 @@ internal partial class DemoSerializerContext : JsonSerializerContext
                 ConstructorParameterMetadataInitializer = null,
                 ConstructorAttributeProviderFactory = static () => typeof(Quadavel.Packages.Vibe.Player.DomainModels.LinkDto).GetConstructor(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public, null, [], null),
                 SerializeHandler = LinkDtoSerializeHandler,
-                PolymorphismOptions = new JsonPolymorphismOptions(),
-                TypeClassifierFactory = null,
             };
             jsonTypeInfo = JsonMetadataServices.CreateObjectInfo<Quadavel.Packages.Vibe.Player.DomainModels.LinkDto>(options, objectInfo);
             // Null leaves number handling to the options' global setting.

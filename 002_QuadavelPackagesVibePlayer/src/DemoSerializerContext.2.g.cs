@@ -199,8 +199,6 @@ namespace Quadavel.Packages.Vibe.Player
                     ConstructorParameterMetadataInitializer = PatternCellDtoCtorParamInit,
                     ConstructorAttributeProviderFactory = static () => typeof(global::Quadavel.Packages.Vibe.Player.DomainModels.PatternCellDto).GetConstructor(global::System.Reflection.BindingFlags.Public | global::System.Reflection.BindingFlags.NonPublic | global::System.Reflection.BindingFlags.Instance, binder: null, new global::System.Type[] { typeof(int), typeof(float), typeof(string) }, null),
                     SerializeHandler = PatternCellDtoSerializeHandler,
-                    PolymorphismOptions = new global::System.Text.Json.Serialization.Metadata.JsonPolymorphismOptions(),
-                    TypeClassifierFactory = null
                 };
 
                 jsonTypeInfo = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreateObjectInfo<global::Quadavel.Packages.Vibe.Player.DomainModels.PatternCellDto>(options, objectInfo);
@@ -337,8 +335,6 @@ namespace Quadavel.Packages.Vibe.Player
                     ConstructorParameterMetadataInitializer = null,
                     ConstructorAttributeProviderFactory = static () => typeof(global::Quadavel.Packages.Vibe.Player.DomainModels.PatternColumnDto).GetConstructor(global::System.Reflection.BindingFlags.Public | global::System.Reflection.BindingFlags.NonPublic | global::System.Reflection.BindingFlags.Instance, binder: null, global::System.Type.EmptyTypes, null),
                     SerializeHandler = PatternColumnDtoSerializeHandler,
-                    PolymorphismOptions = new global::System.Text.Json.Serialization.Metadata.JsonPolymorphismOptions(),
-                    TypeClassifierFactory = null
                 };
 
                 jsonTypeInfo = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreateObjectInfo<global::Quadavel.Packages.Vibe.Player.DomainModels.PatternColumnDto>(options, objectInfo);

@@ -246,8 +246,6 @@ namespace Quadavel.Packages.Vibe.Player
                     ConstructorParameterMetadataInitializer = null,
                     ConstructorAttributeProviderFactory = static () => typeof(global::Quadavel.Packages.Vibe.Player.DomainModels.PatternDto).GetConstructor(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance, null, global::System.Array.Empty<Type>(), null),
                     SerializeHandler = PatternDtoSerializeHandler,
-                    PolymorphismOptions = new JsonPolymorphismOptions(),
-                    TypeClassifierFactory = null,
                 };
                 jsonTypeInfo = JsonMetadataServices.CreateObjectInfo<global::Quadavel.Packages.Vibe.Player.DomainModels.PatternDto>(options, objectInfo);
                 jsonTypeInfo.NumberHandling = null;

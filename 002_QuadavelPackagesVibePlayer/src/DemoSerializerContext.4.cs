@@ -88,7 +88,6 @@ namespace Quadavel.Packages.Vibe.Player
                     ConstructorParameterMetadataInitializer = FontEntryCtorParamInit,
                     ConstructorAttributeProviderFactory = static () => typeof(global::Quadavel.Packages.Vibe.Player.Assets.Manifest.FontEntry).GetConstructor(global::System.Reflection.BindingFlags.Instance | global::System.Reflection.BindingFlags.Public | global::System.Reflection.BindingFlags.NonPublic, binder: null, global::System.Type.EmptyTypes, modifiers: null),
                     SerializeHandler = FontEntrySerializeHandler,
-                    PolymorphismOptions = new global::System.Text.Json.Serialization.Metadata.JsonPolymorphismOptions(),
                 };
 
                 jsonTypeInfo = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreateObjectInfo(options, objectInfo);
@@ -298,7 +297,6 @@ namespace Quadavel.Packages.Vibe.Player
                     ConstructorParameterMetadataInitializer = FontMetadataCtorParamInit,
                     ConstructorAttributeProviderFactory = static () => typeof(global::Quadavel.Packages.Vibe.Player.Assets.Manifest.FontMetadata).GetConstructor(global::System.Reflection.BindingFlags.Instance | global::System.Reflection.BindingFlags.Public | global::System.Reflection.BindingFlags.NonPublic, binder: null, new[] {typeof(global::System.Double)}, modifiers: null),
                     SerializeHandler = FontMetadataSerializeHandler,
-                    PolymorphismOptions = new global::System.Text.Json.Serialization.Metadata.JsonPolymorphismOptions(),
                 };
 
                 jsonTypeInfo = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreateObjectInfo(options, objectInfo);
@@ -389,7 +387,6 @@ namespace Quadavel.Packages.Vibe.Player
                     PropertyMetadataInitializer = _ => LegacyAssetManifestPropInit(options),
                     ConstructorAttributeProviderFactory = static () => typeof(global::Quadavel.Packages.Vibe.Player.Assets.Manifest.LegacyAssetManifest).GetConstructor(global::System.Reflection.BindingFlags.Instance | global::System.Reflection.BindingFlags.Public | global::System.Reflection.BindingFlags.NonPublic, binder: null, global::System.Type.EmptyTypes, modifiers: null),
                     SerializeHandler = LegacyAssetManifestSerializeHandler,
-                    PolymorphismOptions = new global::System.Text.Json.Serialization.Metadata.JsonPolymorphismOptions(),
                 };
 
                 jsonTypeInfo = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreateObjectInfo(options, objectInfo);

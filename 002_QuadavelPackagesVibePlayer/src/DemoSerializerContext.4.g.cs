@@ -58,8 +58,6 @@ namespace Quadavel.Packages.Vibe.Player
                     ConstructorParameterMetadataInitializer = null,
                     ConstructorAttributeProviderFactory = static () => typeof(global::Quadavel.Packages.Vibe.Player.DomainModels.PatternStateDto).GetConstructor(global::System.Reflection.BindingFlags.Instance | global::System.Reflection.BindingFlags.NonPublic | global::System.Reflection.BindingFlags.Public, binder: null, global::System.Array.Empty<global::System.Type>(), modifiers: null),
                     SerializeHandler = PatternStateDtoSerializeHandler,
-                    PolymorphismOptions = new global::System.Text.Json.Serialization.Metadata.JsonPolymorphismOptions(),
-                    TypeClassifierFactory = null
                 };
 
                 jsonTypeInfo = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreateObjectInfo<global::Quadavel.Packages.Vibe.Player.DomainModels.PatternStateDto>(options, objectInfo);
@@ -130,8 +128,6 @@ namespace Quadavel.Packages.Vibe.Player
                     ConstructorParameterMetadataInitializer = PortDefinitionDtoCtorParamInit,
                     ConstructorAttributeProviderFactory = static () => typeof(global::Quadavel.Packages.Vibe.Player.DomainModels.PortDefinitionDto).GetConstructor(global::System.Reflection.BindingFlags.Instance | global::System.Reflection.BindingFlags.NonPublic | global::System.Reflection.BindingFlags.Public, binder: null, new global::System.Type[] { typeof(string), typeof(string), typeof(global::Quadavel.Packages.Vibe.Player.DomainModels.PortKind), typeof(int), typeof(global::System.Nullable<global::System.Guid>) }, modifiers: null),
                     SerializeHandler = PortDefinitionDtoSerializeHandler,
-                    PolymorphismOptions = new global::System.Text.Json.Serialization.Metadata.JsonPolymorphismOptions(),
-                    TypeClassifierFactory = null
                 };
 
                 jsonTypeInfo = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreateObjectInfo<global::Quadavel.Packages.Vibe.Player.DomainModels.PortDefinitionDto>(options, objectInfo);
@@ -361,8 +357,6 @@ namespace Quadavel.Packages.Vibe.Player
                     ConstructorParameterMetadataInitializer = null,
                     ConstructorAttributeProviderFactory = static () => typeof(global::Quadavel.Packages.Vibe.Player.DomainModels.SequencerClipDto).GetConstructor(global::System.Reflection.BindingFlags.Instance | global::System.Reflection.BindingFlags.NonPublic | global::System.Reflection.BindingFlags.Public, binder: null, global::System.Array.Empty<global::System.Type>(), modifiers: null),
                     SerializeHandler = SequencerClipDtoSerializeHandler,
-                    PolymorphismOptions = new global::System.Text.Json.Serialization.Metadata.JsonPolymorphismOptions(),
-                    TypeClassifierFactory = null
                 };
 
                 jsonTypeInfo = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreateObjectInfo<global::Quadavel.Packages.Vibe.Player.DomainModels.SequencerClipDto>(options, objectInfo);

@@ -32,10 +32,6 @@ namespace Quadavel.Packages.Vibe.Player
                     ConstructorParameterMetadataInitializer = null,
                     ConstructorAttributeProviderFactory = static () => typeof(global::Quadavel.Packages.Vibe.Player.Assets.Manifest.LegacyTextureEntry).GetConstructor(global::System.Reflection.BindingFlags.Public | global::System.Reflection.BindingFlags.NonPublic | global::System.Reflection.BindingFlags.Instance, binder: null, global::System.Array.Empty<global::System.Type>(), modifiers: null),
                     SerializeHandler = LegacyTextureEntrySerializeHandler,
-                    PolymorphismOptions = new global::System.Text.Json.Serialization.Metadata.JsonPolymorphismOptions()
-                    {
-                    },
-                    TypeClassifierFactory = null,
                 };
 
                 jsonTypeInfo = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreateObjectInfo<global::Quadavel.Packages.Vibe.Player.Assets.Manifest.LegacyTextureEntry>(options, objectInfo);
@@ -156,10 +152,6 @@ namespace Quadavel.Packages.Vibe.Player
                     ConstructorParameterMetadataInitializer = MeshEntryCtorParamInit,
                     ConstructorAttributeProviderFactory = static () => typeof(global::Quadavel.Packages.Vibe.Player.Assets.Manifest.MeshEntry).GetConstructor(global::System.Reflection.BindingFlags.Public | global::System.Reflection.BindingFlags.NonPublic | global::System.Reflection.BindingFlags.Instance, binder: null, global::System.Array.Empty<global::System.Type>(), modifiers: null),
                     SerializeHandler = MeshEntrySerializeHandler,
-                    PolymorphismOptions = new global::System.Text.Json.Serialization.Metadata.JsonPolymorphismOptions()
-                    {
-                    },
-                    TypeClassifierFactory = null,
                 };
 
                 jsonTypeInfo = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreateObjectInfo<global::Quadavel.Packages.Vibe.Player.Assets.Manifest.MeshEntry>(options, objectInfo);
@@ -343,10 +335,6 @@ namespace Quadavel.Packages.Vibe.Player
                     ConstructorParameterMetadataInitializer = SdfFontEntryCtorParamInit,
                     ConstructorAttributeProviderFactory = static () => typeof(global::Quadavel.Packages.Vibe.Player.Assets.Manifest.SdfFontEntry).GetConstructor(global::System.Reflection.BindingFlags.Public | global::System.Reflection.BindingFlags.NonPublic | global::System.Reflection.BindingFlags.Instance, binder: null, global::System.Array.Empty<global::System.Type>(), modifiers: null),
                     SerializeHandler = SdfFontEntrySerializeHandler,
-                    PolymorphismOptions = new global::System.Text.Json.Serialization.Metadata.JsonPolymorphismOptions()
-                    {
-                    },
-                    TypeClassifierFactory = null,
                 };
 
                 jsonTypeInfo = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreateObjectInfo<global::Quadavel.Packages.Vibe.Player.Assets.Manifest.SdfFontEntry>(options, objectInfo);

@@ -439,8 +439,6 @@ namespace Quadavel.Packages.Vibe.Player
                     ConstructorParameterMetadataInitializer = SdfFontMetricsDtoCtorParamInit,
                     ConstructorAttributeProviderFactory = static () => typeof(global::Quadavel.Packages.Vibe.Player.Assets.SdfFontMetricsDto).GetConstructor(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance, null, new System.Type[]{ typeof(int), typeof(int), typeof(int), typeof(byte), typeof(float), typeof(float), typeof(global::Quadavel.Packages.Vibe.Player.Assets.SdfGlyphEntryDto[]), typeof(global::Quadavel.Packages.Vibe.Player.Assets.SdfKerningEntryDto[]) }, null),
                     SerializeHandler = SdfFontMetricsDtoSerializeHandler,
-                    PolymorphismOptions = new JsonPolymorphismOptions(),
-                    TypeClassifierFactory = null
                 };
 
                 jsonTypeInfo = JsonMetadataServices.CreateObjectInfo<global::Quadavel.Packages.Vibe.Player.Assets.SdfFontMetricsDto>(options, objectInfo);

@@ -258,10 +258,6 @@ namespace Quadavel.Packages.Vibe.Player
                     ConstructorParameterMetadataInitializer = SdfGlyphEntryDtoCtorParamInit,
                     ConstructorAttributeProviderFactory = static () => typeof(global::Quadavel.Packages.Vibe.Player.Assets.SdfGlyphEntryDto).GetConstructor(global::System.Reflection.BindingFlags.Instance | global::System.Reflection.BindingFlags.Public | global::System.Reflection.BindingFlags.NonPublic, null, new global::System.Type[] { typeof(int), typeof(int), typeof(int), typeof(int), typeof(int), typeof(int), typeof(int), typeof(float), typeof(float) }, null),
                     SerializeHandler = SdfGlyphEntryDtoSerializeHandler,
-                    PolymorphismOptions = new JsonPolymorphismOptions
-                    {
-                    },
-                    TypeClassifierFactory = null!,
                 };
 
                 objectInfo = JsonMetadataServices.CreateObjectInfo<global::Quadavel.Packages.Vibe.Player.Assets.SdfGlyphEntryDto>(options, objectInfoValues);

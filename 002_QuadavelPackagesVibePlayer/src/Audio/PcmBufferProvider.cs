@@ -61,8 +61,10 @@ public sealed class PcmBufferProvider : IAudioProvider
         // Empty PCM plays silence and keeps the modulo and indexing off an empty array.
         if (_sourceFrames == 0) { buffer.Clear(); return; }
 
-        // The fill works on a local copy and stores it back once at the end.
-        double readHead = LoadReadHead();
+        // The fill works on a local copy and stores it back once at the end, unless a Seek has
+        // moved the read head meanwhile.
+        double start = LoadReadHead();
+        double readHead = start;
 
         for (int i = 0; i < buffer.Length / 2; i++)
         {
@@ -72,7 +74,7 @@ public sealed class PcmBufferProvider : IAudioProvider
             if (readHead >= _sourceFrames) readHead %= _sourceFrames;
         }
 
-        StoreReadHead(readHead);
+        Interlocked.CompareExchange(ref _readHeadBits, BitConverter.DoubleToInt64Bits(readHead), BitConverter.DoubleToInt64Bits(start));
     }
 
     /// <summary>

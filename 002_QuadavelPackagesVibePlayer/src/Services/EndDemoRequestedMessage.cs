@@ -1,6 +1,6 @@
 namespace Quadavel.Packages.Vibe.Player.Services;
 
 /// <summary>
-/// It has no fields; the type alone is the request.
+/// Asks the demo to end Duration seconds from now; 0 ends it at once.
 /// </summary>
-public readonly record struct EndDemoRequestedMessage;
+public readonly record struct EndDemoRequestedMessage(float Duration);

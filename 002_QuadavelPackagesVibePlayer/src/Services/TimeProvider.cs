@@ -164,7 +164,7 @@ public class TimeProvider : ITimeProvider, IBpmControl, IPlaybackControl, ISeeka
         _realSeconds = 0.0;
         _realDelta = 0.0;
         _manualOffset = 0.0;
-        _lastAudioPos = 0.0;
+        _lastAudioPos = _audioClock?.CurrentPosition.TotalSeconds ?? 0.0;
         _audioDelta = 0.0;
         RealTime = TimeSpan.Zero;
         FrameIndex = 0;

@@ -79,8 +79,8 @@ public sealed class ZipDataProvider : IDataProvider, IDisposable
     public static ZipDataProvider FromFile(string path)
     {
         const int BufferSize = 4096;
-        // The provider takes ownership of this stream. RandomAccess suits entries being read in
-        // any order.
+        // The provider takes ownership of this stream, and it is closed here when the archive
+        // cannot be read. RandomAccess suits entries being read in any order.
         var stream = new FileStream(
             path,
             FileMode.Open,
@@ -89,7 +89,8 @@ public sealed class ZipDataProvider : IDataProvider, IDisposable
             BufferSize,
             FileOptions.RandomAccess
         );
-        return new(stream, path);
+        try { return new(stream, path); }
+        catch { stream.Dispose(); throw; }
     }
 
     private static string Normalize(string path) => path.Replace('\\', '/');

@@ -69,14 +69,14 @@ public sealed class AnimationTimeline
                 CurrentTime = absoluteTime >= duration ? duration : MathF.Max(absoluteTime, 0f);
                 break;
             case RepeatMode.Loop:
-                // With Duration 20, an input of 45 gives 5.
-                CurrentTime = absoluteTime % duration;
+                // With Duration 20, an input of 45 gives 5 and an input of -3 gives 17.
+                CurrentTime = (absoluteTime % duration + duration) % duration;
                 break;
             case RepeatMode.Mirror:
                 // One forward pass plus one backward pass. With Duration 20 and input 30: phase 30
                 // > 20, so CurrentTime = 40 - 30 = 10.
                 var period = duration * 2f;
-                var phase = absoluteTime % period;
+                var phase = (absoluteTime % period + period) % period;
                 CurrentTime = phase > duration ? period - phase : phase;
                 break;
         }

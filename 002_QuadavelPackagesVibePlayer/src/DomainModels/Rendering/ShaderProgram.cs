@@ -35,7 +35,8 @@ internal sealed class ShaderProgram
     public uint Id => _id;
 
     /// <summary>
-    /// Caches and uploads a uniform value; unknown names and unchanged values are skipped.
+    /// Caches and uploads a uniform value; unknown names, unchanged values and types with no
+    /// upload are skipped.
     /// Returns <see langword="true" /> when a real upload happened.
     /// </summary>
     public bool SetUniform(string name, object value)
@@ -45,7 +46,7 @@ internal sealed class ShaderProgram
         // The GL call is skipped when this location last received an equal value.
         if (IsUploaded(location, value)) return false;
 
-        Upload(location, value);
+        if (!Upload(location, value)) return false;
         Remember(location, value);
         return true;
     }
@@ -62,7 +63,7 @@ internal sealed class ShaderProgram
         return _uploadedValues.TryGetValue(location, out var previous) && previous.Equals(value);
     }
 
-    private void Upload(int location, object value)
+    private bool Upload(int location, object value)
     {
         switch (value)
         {
@@ -82,7 +83,9 @@ internal sealed class ShaderProgram
                 _gl.UniformMatrix4(location, (uint)matrices.Length, false, MemoryMarshal.Cast<Matrix4x4, float>(matrices));
                 break;
             case int i: _gl.Uniform1(location, i); break;
+            default: return false;
         }
+        return true;
     }
 
     private void Remember(int location, object value)

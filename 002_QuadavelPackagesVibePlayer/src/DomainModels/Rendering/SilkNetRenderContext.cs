@@ -546,6 +546,7 @@ public sealed class SilkNetRenderContext : IRenderContext, IDisposable
                 if (!EnsureFramebufferCompleteCore(textureIds, textures, ref fbo))
                 {
                     PopRenderTarget();
+                    _gl.DeleteFramebuffer(fbo);
                     return;
                 }
 
@@ -941,7 +942,7 @@ public sealed class SilkNetRenderContext : IRenderContext, IDisposable
         }
 
         // No other cause of an incomplete framebuffer is retried. On false, the caller pops the
-        // render target it pushed.
+        // render target it pushed and deletes the framebuffer.
         return _gl.CheckFramebufferStatus(FramebufferTarget.Framebuffer) == GLEnum.FramebufferComplete;
     }
 

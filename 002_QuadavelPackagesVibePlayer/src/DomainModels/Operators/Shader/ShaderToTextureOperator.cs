@@ -92,7 +92,7 @@ public sealed class ShaderToTextureOperator : TriggerableOperator, IPrewarmable,
         // Prewarm neither syncs dynamic ports nor publishes output values; it only allocates
         // targets and builds the pipeline.
         var shader = _shaderIn.Value;
-        if (shader == null) {
+        if (shader?.ProgramId == null) {
             return;
         }
 

@@ -5,8 +5,8 @@ using Pure.DI;
 namespace Quadavel.Packages.Vibe.Player.DomainModels.Operators.Trigger;
 
 /// <summary>
-/// A trigger operator that requests that the demo end when it is triggered, then forwards the
-/// trigger on. Useful for automated captures of a specific final frame.
+/// A trigger operator that requests that the demo end, Duration seconds after it is triggered,
+/// then forwards the trigger on. Useful for automated captures of a specific final frame.
 /// </summary>
 /// <remarks>
 /// The request is sent as an <see cref="EndDemoRequestedMessage"/> through the event aggregator rather
@@ -37,7 +37,7 @@ public sealed class EndDemoOperator : TriggerableOperator
     {
         // The end request goes out before forwarding, so downstream operators still run on this
         // same trigger.
-        Events.SendMessage(new EndDemoRequestedMessage());
+        Events.SendMessage(new EndDemoRequestedMessage(_duration.Value));
         base.TriggerSuccessors();
     }
 }
