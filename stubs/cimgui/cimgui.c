@@ -1,4 +1,4 @@
-/* Stand-in for the native Dear ImGui library "cimgui" that 005_Quadavel imports; see cimgui.h.
+/* Stand-in for the native Dear ImGui library "cimgui" that Quadavel imports; see cimgui.h.
  * Windows are laid out top-down with a fixed line height (the font size) and drawn into real
  * vertex and index buffers, text as one box per glyph over a white atlas texture. Buttons,
  * checkboxes, combos and selectables are hit-tested against the mouse events queued through IO. */

@@ -1,9 +1,9 @@
 /* Stand-in for the native Dear ImGui library "cimgui" (dear_bindings-style ImGui_* entry points
- * plus the project's own UI-snapshot exports) that 005_Quadavel/src/NativeImports.cs imports.
+ * plus the project's own UI-snapshot exports) that Quadavel/src/NativeImports.cs imports.
  * It is written from those callers and is no Dear ImGui: one context at a time, one main viewport,
  * windows laid out top-down, text drawn as one box per glyph, no docking, no platform windows.
  *
- * This header is the layout reference for the C# mirrors in 005_Quadavel/src: a mirror holds the
+ * This header is the layout reference for the C# mirrors in Quadavel/src: a mirror holds the
  * fields in this order up to the last one the C# code uses. Fields marked "stand-in's own" follow
  * and have no mirror. C bool crosses as byte; ImTextureID is 32 bits (C# uint). */
 #ifndef CIMGUI_STANDIN_H

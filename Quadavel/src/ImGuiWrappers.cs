@@ -2,7 +2,7 @@ using Quadavel.Common.Numerics;
 
 namespace Quadavel;
 
-// The wrapper members the callers use, over the mirrors in 2._ImGuiMirrors.cs.
+// The wrapper members the callers use, over the mirrors in ImGuiMirrors.cs.
 
 public partial struct ImGuiIOPtr
 {
