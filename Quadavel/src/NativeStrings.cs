@@ -3,7 +3,6 @@ using System.Linq;
 using System.Text;
 
 namespace Quadavel;
-using Encoding = System.Text.Encoding;
 
 /// <summary>
 /// Keyed by address so each handed-out buffer is freed at most once.
@@ -18,8 +17,7 @@ internal static class NativeStrings
     /// </summary>
     public static unsafe void Assign(ref byte* target, string? text)
     {
-        var targetAddr = new IntPtr(target);
-        EnsureAddressIsDeallocated(targetAddr);
+        EnsureAddressIsDeallocated(new IntPtr(target));
 
         if (text is null)
         {
@@ -27,16 +25,15 @@ internal static class NativeStrings
             return;
         }
         
-        var nuText = Convert.AsNativeString(text);
-        var addr = nuText.StringAddress;
+        var nativeText = Convert.AsNativeString(text);
 
-        if (AllocationAddresses.TryAdd(addr, nuText))
+        if (AllocationAddresses.TryAdd(nativeText.StringAddress, nativeText))
         {
-            target = nuText;
+            target = nativeText;
         }
         else
         {
-            nuText.Dispose();
+            nativeText.Dispose();
         }
     }
 
@@ -49,9 +46,9 @@ internal static class NativeStrings
     public static bool EnsureAddressIsDeallocated(nint address)
     {
         // Only the caller whose TryRemove succeeds frees; untracked addresses return false.
-        if (AllocationAddresses.TryRemove(address, out var nuText))
+        if (AllocationAddresses.TryRemove(address, out var nativeText))
         {
-            nuText.Dispose();
+            nativeText.Dispose();
             return true;
         }
         

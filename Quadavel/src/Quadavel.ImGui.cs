@@ -58,7 +58,7 @@ namespace Quadavel
     /// </summary>
     public struct ImFontConfig
     {
-        public _Name_e__FixedBuffer Name;
+        public unsafe fixed byte Name[40];
 
 
 
@@ -132,16 +132,6 @@ namespace Quadavel
                 RasterizerDensity = 1,
                 EllipsisChar = 0,
             };
-        }
-        /// <summary>
-        /// Holds the 40-byte inline name array. Only the first byte is declared and Size pads the
-        /// struct to the full 40 bytes.
-        /// </summary>
-        [StructLayout(LayoutKind.Sequential, Size = 40)]
-        [System.Runtime.CompilerServices.UnsafeValueType]
-        public unsafe struct _Name_e__FixedBuffer
-        {
-            public byte FixedElementField;
         }
     }
 }
@@ -456,8 +446,7 @@ namespace Quadavel
         {
             using var nativeLabel_s = Convert.AsNativeString(label);
 
-            byte ret = NativeImports.ImGui_ButtonEx(nativeLabel_s, size);
-            return ret != 0;
+            return NativeImports.ImGui_ButtonEx(nativeLabel_s, size) != 0;
         }
 
         public static unsafe bool Checkbox(string label, ref bool v)
@@ -468,9 +457,7 @@ namespace Quadavel
             // always holds the native result.
             byte nativeV = (byte)(v ? 1 : 0);
 
-            byte* nativeV_ptr = &nativeV;
-
-            byte ret = NativeImports.ImGui_Checkbox(nativeLabel_s, nativeV_ptr);
+            byte ret = NativeImports.ImGui_Checkbox(nativeLabel_s, &nativeV);
 
 
             v = nativeV != 0;
@@ -499,9 +486,7 @@ namespace Quadavel
         {
             using var nativeLabel_s = Convert.AsNativeString(label);
 
-            byte nativeSelected = Convert.AsNativeByte(selected);
-
-            byte ret = NativeImports.ImGui_SelectableEx(nativeLabel_s, nativeSelected, flags, size);
+            byte ret = NativeImports.ImGui_SelectableEx(nativeLabel_s, Convert.AsNativeByte(selected), flags, size);
             // Only selected rows are reported, and only while snapshot hooks are enabled.
             UiSnapshotHooks.OnSelectableSubmitted(selected);
             return ret != 0;
@@ -521,8 +506,7 @@ namespace Quadavel
 
         public static bool IsItemHovered(ImGuiHoveredFlags flags = ImGuiHoveredFlags.None)
         {
-            byte ret = NativeImports.ImGui_IsItemHovered(flags);
-            return ret != 0;
+            return NativeImports.ImGui_IsItemHovered(flags) != 0;
         }
 
         public static uint GetItemID()
@@ -641,9 +625,7 @@ namespace Quadavel
         /// </summary>
         public unsafe void AddKeyEvent(ImGuiKey key, bool down)
         {
-            byte nativeDown = Convert.AsNativeByte(down);
-
-            NativeImports.ImGuiIO_AddKeyEvent(this, key, nativeDown);
+            NativeImports.ImGuiIO_AddKeyEvent(this, key, Convert.AsNativeByte(down));
         }
 
         public unsafe void AddMousePosEvent(float x, float y)
@@ -653,9 +635,7 @@ namespace Quadavel
 
         public unsafe void AddMouseButtonEvent(int button, bool down)
         {
-            byte nativeDown = Convert.AsNativeByte(down);
-
-            NativeImports.ImGuiIO_AddMouseButtonEvent(this, button, nativeDown);
+            NativeImports.ImGuiIO_AddMouseButtonEvent(this, button, Convert.AsNativeByte(down));
         }
 
         public unsafe void AddMouseWheelEvent(float wheel_x, float wheel_y)
@@ -812,8 +792,7 @@ namespace Quadavel
 
         public unsafe bool Step()
         {
-            byte ret = NativeImports.ImGuiListClipper_Step(this);
-            return ret != 0;
+            return NativeImports.ImGuiListClipper_Step(this) != 0;
         }
 
         public unsafe void IncludeItemByIndex(int item_index)
@@ -1110,9 +1089,7 @@ namespace Quadavel
         /// </summary>
         public static unsafe void Clear<T>(ref int size, ref int capacity, ref T* data) where T : unmanaged
         {
-            var isNotAllocated = data == null;
-
-            if(!isNotAllocated)
+            if (data != null)
             {
                 Marshal.FreeHGlobal((nint)data);
                 size = capacity = 0;

@@ -14,8 +14,8 @@ public static class Scopes
     public static IntIdScope Id(int id)
         => new IntIdScope(id);
 
-    public static StyleVarVec2Float StyleVar(ImGuiStyleVar idx, Vec2 val)
-        => new StyleVarVec2Float(idx, val);
+    public static StyleVarVec2Scope StyleVar(ImGuiStyleVar idx, Vec2 val)
+        => new StyleVarVec2Scope(idx, val);
 
     public static StyleVarFloatScope StyleVar(ImGuiStyleVar idx, float val)
         => new StyleVarFloatScope(idx, val);
@@ -39,9 +39,9 @@ public static class Scopes
             => ImGui.PopID();
     }
 
-    public readonly ref struct StyleVarVec2Float
+    public readonly ref struct StyleVarVec2Scope
     {
-        public StyleVarVec2Float(ImGuiStyleVar idx, Vec2 val)
+        public StyleVarVec2Scope(ImGuiStyleVar idx, Vec2 val)
             => ImGui.PushStyleVar(idx, val);
 
         public void Dispose()
