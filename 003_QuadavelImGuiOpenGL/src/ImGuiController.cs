@@ -10,7 +10,7 @@ using Silk.NET.Windowing;
 
 namespace Quadavel.ImGuiOpenGL;
 
-/// Manages and renders an ImGui implementation using Silk.Net.OpenGL
+/// Manages and renders an ImGui implementation using Silk.NET.OpenGL
 public sealed partial class ImGuiController : IDisposable
 {
     #region Fields
@@ -28,10 +28,10 @@ public sealed partial class ImGuiController : IDisposable
     private readonly ViewportAction _platformCreateWindow;
     private readonly ViewportAction _platformDestroyWindow;
     private readonly ViewportAction _platformShowWindow;
-    private readonly ViewportPosAction _platformSetWindowPos;
-    private readonly ViewportPosFunc _platformGetWindowPos;
-    private readonly ViewportPosAction _platformSetWindowSize;
-    private readonly ViewportPosFunc _platformGetWindowSize;
+    private readonly ViewportVec2Action _platformSetWindowPos;
+    private readonly ViewportVec2Func _platformGetWindowPos;
+    private readonly ViewportVec2Action _platformSetWindowSize;
+    private readonly ViewportVec2Func _platformGetWindowSize;
     private readonly ViewportAction _platformSetWindowFocus;
     private readonly ViewportBoolFunc _platformGetWindowFocus;
     private readonly ViewportBoolFunc _platformGetWindowMinimized;
@@ -334,8 +334,7 @@ public sealed partial class ImGuiController : IDisposable
         else if (tex.Status == ImTextureStatus.WantUpdates)
         {
             _gl.GetInteger(GLEnum.TextureBinding2D, out int lastTexture);
-            uint texId = tex.TexID;
-            _gl.BindTexture(TextureTarget.Texture2D, texId);
+            _gl.BindTexture(TextureTarget.Texture2D, tex.TexID);
             // Sub-rectangles are read from the full texture image, so each source row is tex.Width
             // pixels apart. For example, with a width of 512 and a 16x8 rect at (100,40), each row
             // starts 512 pixels after the one before it, beginning at GetPixelsAt(100,40).
@@ -361,8 +360,7 @@ public sealed partial class ImGuiController : IDisposable
 
     private void DestroyTexture(in ImTextureDataPtr tex)
     {
-        uint texID = tex.TexID;
-        _gl.DeleteTexture(texID);
+        _gl.DeleteTexture(tex.TexID);
         // Clearing TexID and setting Destroyed tells ImGui that the GL name is gone. ImGui must
         // not sample it again.
         tex.SetTexID(0);
@@ -572,7 +570,7 @@ public sealed partial class ImGuiController : IDisposable
         }
     }
 
-    /// Creates the OpenGL Device Objects [Shader, VBO, VAO, FBO]
+    /// Creates the OpenGL Device Objects [Shader, VBO, VAO]
     private void CreateDeviceObjects()
     {
         // Backup GL state
@@ -586,7 +584,7 @@ public sealed partial class ImGuiController : IDisposable
 
         _shader = _device.CreateShader(
             /*VS:*/
-            $$"""
+            """
               #version 330
               precision highp float;
               layout (location = 0) in vec2 Position;
@@ -603,7 +601,7 @@ public sealed partial class ImGuiController : IDisposable
               }
               """,
             /*FS:*/
-            $$"""
+            """
               #version 330
               precision mediump float;
               in vec2 Frag_UV;
@@ -638,7 +636,7 @@ public sealed partial class ImGuiController : IDisposable
     private void OnKeyDown(IKeyboard kb, Key key, int scanCode)
     {
         ImGuiKey imgui_key = Convert.ToImguiKeyOrNone(key);
-        if ((int)imgui_key != 0) // 0 == ImGuiKey.None
+        if (imgui_key != ImGuiKey.None)
         {
             Io.AddKeyEvent(imgui_key, true);
             // ImGui also needs the Mod_ keys set for shortcuts, so pressing either physical Shift,
@@ -650,7 +648,7 @@ public sealed partial class ImGuiController : IDisposable
     private void OnKeyUp(IKeyboard kb, Key key, int scanCode)
     {
         ImGuiKey imgui_key = Convert.ToImguiKeyOrNone(key);
-        if ((int)imgui_key != 0) // 0 == ImGuiKey.None
+        if (imgui_key != ImGuiKey.None)
         {
             Io.AddKeyEvent(imgui_key, false);
             AddAnyModKeyEvents(kb, imgui_key);
@@ -698,7 +696,7 @@ public sealed partial class ImGuiController : IDisposable
         // window position is added. For example, a window at (200,100) with the cursor at (10,20)
         // gives (210,120).
         if (Io.ConfigFlags.HasFlag(ImGuiConfigFlags.ViewportsEnable) && _view is Silk.NET.Windowing.IWindow glfwWindow)
-            vec += new Vector2((float)glfwWindow.Position.X, (float)glfwWindow.Position.Y);
+            vec += new Vector2(glfwWindow.Position.X, glfwWindow.Position.Y);
 
         Io.AddMousePosEvent(vec.X, vec.Y);
     }
@@ -828,7 +826,7 @@ public sealed partial class ImGuiController : IDisposable
     }
     #endregion
 
-    #region ImGuiController(Context context) Helpers
+    #region Cursor mapping
     /// <summary>
     /// ImGui cursors with no mapping here, including None, return null. A null result makes
     /// secondary windows hide the pointer.

@@ -166,9 +166,7 @@ namespace Quadavel.ImGuiOpenGL
         {
             // Silk reports window-local positions, but viewports use desktop coordinates: a window
             // at (100,50) with the cursor at (10,20) gives (110,70).
-            var pos2 = new System.Numerics.Vector2(pos.X + _window.Position.X, pos.Y + _window.Position.Y);
-            ImGuiIOPtr io = ImGui.GetIO();
-            io.AddMousePosEvent(pos2.X, pos2.Y);
+            ImGui.GetIO().AddMousePosEvent(pos.X + _window.Position.X, pos.Y + _window.Position.Y);
         }
 
         /// <summary>
@@ -194,7 +192,7 @@ namespace Quadavel.ImGuiOpenGL
         /// <summary>
         /// Characters outside the BMP arrive as two surrogates, which ImGui pairs up.
         /// </summary>
-        private void OnKeyChar(IKeyboard kb, char ch) => ImGui.GetIO().AddInputCharacterUTF16((ushort)ch);
+        private void OnKeyChar(IKeyboard kb, char ch) => ImGui.GetIO().AddInputCharacterUTF16(ch);
 
         private static void SetKeyState(IKeyboard kb, Key key, bool down)
         {

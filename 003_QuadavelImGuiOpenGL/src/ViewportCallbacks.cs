@@ -16,13 +16,13 @@ namespace Quadavel.ImGuiOpenGL
     internal delegate byte ViewportBoolFunc(ImGuiViewportPtr vp);
 
     [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
-    internal delegate void ViewportPosAction(ImGuiViewportPtr vp, Vec2 pos);
+    internal delegate void ViewportVec2Action(ImGuiViewportPtr vp, Vec2 value);
 
     /// <summary>
     /// Writes its result through the pointer instead of returning the struct.
     /// </summary>
     [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
-    internal unsafe delegate void ViewportPosFunc(ImGuiViewportPtr vp, Vec2* result);
+    internal unsafe delegate void ViewportVec2Func(ImGuiViewportPtr vp, Vec2* result);
 
     [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
     internal delegate void ViewportRenderAction(ImGuiViewportPtr vp, nint renderArg);
