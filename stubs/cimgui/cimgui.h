@@ -111,7 +111,7 @@ struct ImGuiViewport {
     ImGuiID ID;                 /* stand-in's own */
 };
 
-/* The fields the C# font config has, up to the last one read here (005 ImFontConfig). */
+/* The fields the C# font config has, up to the last one read here (Quadavel ImFontConfig). */
 typedef struct ImFontConfig {
     char Name[40];
     void* FontData;

@@ -4,8 +4,8 @@ using Silk.NET.Input;
 namespace Quadavel.ImGuiOpenGL;
 
 /// <summary>
-/// The conversions the controller and the viewport windows call. They live here, not in 005's
-/// Convert, because 005 knows nothing of Silk's Key.
+/// The conversions the controller and the viewport windows call. They live here, not in the
+/// bindings' Convert, because the bindings know nothing of Silk's Key.
 /// </summary>
 internal static class Convert
 {
