@@ -104,7 +104,7 @@ public sealed class CutoutRigAssetLoader : IVibeAssetLoader
     /// <summary>Uploads one page image as a texture, flipped vertically.</summary>
     private static async Task UploadImageAsync(string textureKey, string path, LoadingContext context)
     {
-        var image = StbImageNext.ImageResult.FromMemory(await context.DataProvider.LoadBytesAsync(path), StbImageNext.ColorComponents.RedGreenBlueAlpha);
+        var image = StbImageSharp.ImageResult.FromMemory(await context.DataProvider.LoadBytesAsync(path), StbImageSharp.ColorComponents.RedGreenBlueAlpha);
         // Uses the same flip as TextureAssetLoader, so rig pages have the same orientation as
         // ordinary textures.
         var data = TextureAssetLoader.FlipVertically(image.Data, image.Width, image.Height);

@@ -1,6 +1,5 @@
 using System.Text.Json;
-using Quadavel.Packages.Vibe.Player.Assets;
-using StbImageNext;
+using StbImageSharp;
 
 namespace Quadavel.Packages.Vibe.Player.Assets;
 

@@ -1,8 +1,8 @@
-using StbImageNext;
+using StbImageSharp;
 
 namespace Quadavel.Packages.Vibe.Player.Assets;
 
-/// <summary>Framework-facing loader that decodes an image via StbImageNext and uploads it via the loading context's render context.</summary>
+/// <summary>Framework-facing loader that decodes an image via StbImageSharp and uploads it via the loading context's render context.</summary>
 public sealed class TextureAssetLoader : IVibeAssetLoader
 {
   public async Task<Asset> LoadAsync(string key, IReadOnlyList<AssetArtifact> artifacts, LoadingContext context, float sizeHint = 16f)
