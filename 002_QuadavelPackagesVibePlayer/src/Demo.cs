@@ -221,7 +221,7 @@ public class Demo : IDisposable, IListener<EndDemoRequestedMessage>
             return;
         }
 
-        _statsOverlay.Frames.EndFrame(0f); // AvgDeltaTime is not maintained; frame time is
+        _statsOverlay.Frames.EndFrame(0f);
         using var _ = ctx.WithImGui();
         _statsOverlay.Draw(ImGui.GetForegroundDrawList(), Vec2.Zero, ImGui.GetIO().DisplaySize,
             _displayScale, ctx.GetStats(), new System.Numerics.Vector2(_viewW, _viewH));
@@ -443,8 +443,7 @@ public class Demo : IDisposable, IListener<EndDemoRequestedMessage>
     {
         var dataProvider = CreateDataProvider();
 
-        var config = await AssetPreloadOrchestrator.LoadConfigAsync(dataProvider);
-        _config = config;
+        _config = await AssetPreloadOrchestrator.LoadConfigAsync(dataProvider);
 
         // This runs on the loading task, so the resize that applies the config's aspect ratio is
         // queued for the main thread. The lambda reads the size fields when it runs, not when it
@@ -516,8 +515,7 @@ public class Demo : IDisposable, IListener<EndDemoRequestedMessage>
             return _composition.DataProvider;
         }
 
-        IDataProvider dataProvider = new ProfilingDataProvider(_composition.DataProvider);
-        return dataProvider;
+        return new ProfilingDataProvider(_composition.DataProvider);
     }
 
     private void RegisterServices()

@@ -51,29 +51,25 @@ public static class AssetPreloadOrchestrator
 
             // A missing or empty Assets array means the file uses the legacy layout, so the same bytes are
             // parsed a second time into that shape.
-            var manifest = raw.Assets is { Length: > 0 } ? raw.Assets : NormalizeLegacy(bytes);
-            progress.BeginReading(manifest);
+            var entries = raw.Assets is { Length: > 0 } ? raw.Assets : NormalizeLegacy(bytes);
+            progress.BeginReading(entries);
 
-            var dataLoader = new DataAssetLoader();
-            var fontLoader = new FontAssetLoader();
-            var sdfFontLoader = new SdfFontAssetLoader();
-            var rigLoader = new CutoutRigAssetLoader();
             // Within each phase the preloaders run in this order, so every texture of a phase is
             // loaded before any of its fonts, and so on down the list.
             var preloaders = new IAssetPreloader[]
             {
                 new ManifestAssetPreloader<TextureEntry>(lookup, new TextureAssetLoader()),
-                new ManifestAssetPreloader<FontEntry>(lookup, fontLoader),
-                new ManifestAssetPreloader<SdfFontEntry>(lookup, sdfFontLoader),
-                new ManifestAssetPreloader<DataEntry>(lookup, dataLoader),
+                new ManifestAssetPreloader<FontEntry>(lookup, new FontAssetLoader()),
+                new ManifestAssetPreloader<SdfFontEntry>(lookup, new SdfFontAssetLoader()),
+                new ManifestAssetPreloader<DataEntry>(lookup, new DataAssetLoader()),
                 new ManifestAssetPreloader<AudioEntry>(lookup, new AudioAssetLoader()),
                 new ManifestAssetPreloader<MeshEntry>(lookup, new SceneAssetLoader()),
-                new ManifestAssetPreloader<CutoutRigEntry>(lookup, rigLoader)
+                new ManifestAssetPreloader<CutoutRigEntry>(lookup, new CutoutRigAssetLoader())
             };
 
             // Loader entries load first so that the hook can run after all of them and before any
             // other entry.
-            var (loaderEntries, restEntries) = AssetEntryPhases.Split(manifest);
+            var (loaderEntries, restEntries) = AssetEntryPhases.Split(entries);
 
             await LoadAllAsync(preloaders, loaderEntries, provider, ctx, progress);
             if (onLoaderAssetsLoaded != null)

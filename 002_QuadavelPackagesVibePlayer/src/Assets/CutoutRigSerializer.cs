@@ -8,7 +8,7 @@ namespace Quadavel.Packages.Vibe.Player.Assets;
 /// <summary>
 /// Binary reader for the .vibe-rig container: the compiled form of a cutout rig.
 /// </summary>
-public static partial class CutoutRigSerializer
+public static class CutoutRigSerializer
 {
     private static ReadOnlySpan<byte> Magic => "VBRG"u8;
 

@@ -85,13 +85,11 @@ internal static class SkeletalClipSerializer
 
   private static DomainModels.Assets.VectorKey[] ReadVectorKeys(BinaryReader reader)
   {
-    DomainModels.Assets.VectorKey[] keys = ReadArray(reader, VectorKeyBytes, r =>
+    return ReadArray(reader, VectorKeyBytes, r =>
     {
       float time = r.ReadSingle();
       float x = r.ReadSingle(), y = r.ReadSingle(), z = r.ReadSingle();
       return new DomainModels.Assets.VectorKey(time, new Vector3(x, y, z));
     });
-
-    return keys;
   }
 }

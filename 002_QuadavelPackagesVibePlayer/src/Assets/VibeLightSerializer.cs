@@ -38,7 +38,7 @@ public static class VibeLightSerializer
 
     // The fixed light fields take 48 bytes, running from offset 10 to 58, where the clip block
     // begins.
-    DomainModels.Assets.ImportedLightKind kind = (DomainModels.Assets.ImportedLightKind)(int)reader.ReadUInt32();
+    DomainModels.Assets.ImportedLightKind kind = (DomainModels.Assets.ImportedLightKind)reader.ReadUInt32();
     Vector3 color = ReadVector3(reader);
     float intensity = reader.ReadSingle();
     float range = reader.ReadSingle();

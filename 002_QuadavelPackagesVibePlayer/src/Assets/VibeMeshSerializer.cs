@@ -110,7 +110,7 @@ public static class VibeMeshSerializer
         // start + count + material name length + diffuse colour
         EnsureAvailable(reader, n, 4 + 4 + 1 + 12);
         var list = new SubmeshRange[(int)n];
-        for (int i = 0; i < (long)n; i++)
+        for (int i = 0; i < n; i++)
         {
             var start    = (int)reader.ReadUInt32();
             var count    = (int)reader.ReadUInt32();
@@ -127,7 +127,7 @@ public static class VibeMeshSerializer
         // name length + kind + base colour + metallic + roughness + specular + shininess + slot count
         EnsureAvailable(reader, n, 1 + 1 + 12 + 4 + 4 + 12 + 4 + 4);
         var list = new SceneMaterialData[(int)n];
-        for (int i = 0; i < (long)n; i++)
+        for (int i = 0; i < n; i++)
         {
             var name       = reader.ReadString();
             var kind       = (SceneMaterialKind)reader.ReadByte();
@@ -188,7 +188,7 @@ public static class VibeMeshSerializer
         // name length + parent index + local and inverse-bind matrices
         EnsureAvailable(reader, boneCount, 1 + 4 + 64 + 64);
         var bones = new BoneData[(int)boneCount];
-        for (int i = 0; i < (long)boneCount; i++)
+        for (int i = 0; i < boneCount; i++)
         {
             var name      = reader.ReadString();
             var parent    = reader.ReadInt32();

@@ -56,16 +56,16 @@ public static partial class PlayerCommandLine
         // An attached value wins over the next argument. A value attached to a flag is ignored, so
         // "--stats=1" acts as "--stats". A separate value must not start with '-', so "--monitor
         // -1" reports a missing value and then "-1" as unknown.
-        var arg_ = hint is null ? null : value ?? DequeueValue(queue);
-        if (hint is not null && arg_ is null)
+        var optionValue = hint is null ? null : value ?? DequeueValue(queue);
+        if (hint is not null && optionValue is null)
         {
             errors.Add($"Option '--{option.Name}' needs a value ({hint}).");
             return options;
         }
-        var applied = option.Apply(options, arg_);
+        var applied = option.Apply(options, optionValue);
         if (applied is not null)
             return applied;
-        errors.Add($"Invalid value '{arg_}' for '--{option.Name}' (expected {hint}).");
+        errors.Add($"Invalid value '{optionValue}' for '--{option.Name}' (expected {hint}).");
         return options;
     }
 

@@ -52,7 +52,7 @@ public sealed class Link
     /// <summary>
     /// Get the other end of this link, or <see langword="null"/> when <paramref name="port"/> is neither of its ends.
     /// </summary>
-    public Port? GetPartnerPartFor(in Port port)
+    public Port? GetPartnerPortFor(in Port port)
     {
         // A port that is not on this link gives null rather than throwing.
         if (port == OutPort)
@@ -72,8 +72,6 @@ public sealed class Link
     public void Propagate()
     {
         // Data moves only from the out end to the in end; the out port is never written here.
-        var destination = InPort;
-        var source = OutPort;
-        destination.AcceptDataFrom(source);
+        InPort.AcceptDataFrom(OutPort);
     }
 }

@@ -33,10 +33,10 @@ public static class AssetList
     {
         // Duplicates collapse, and case-sensitive ordinal matching means paths differing only in
         // case count as different.
-        var have          = ToSet( expected );
+        var listed        = ToSet( expected );
         var served        = ToSet( actual );
-        var missing       = have.Except( served );
-        var extra         = served.Except( have );
+        var missing       = listed.Except( served );
+        var extra         = served.Except( listed );
         // Sorting makes the result independent of input order.
         return new AssetListComparison( Sorted( missing ), Sorted( extra ) );
     }

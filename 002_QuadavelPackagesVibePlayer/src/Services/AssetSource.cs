@@ -3,7 +3,7 @@ using System.IO;
 namespace Quadavel.Packages.Vibe.Player.Services;
 
 /// <summary>
-/// The assets, wherever they live (`build/player-console.mdc`):
+/// The assets, wherever they live:
 /// an `assets` folder next to the executable, or `demo.dat`
 /// beside it, or the archive embedded in the binary.
 /// The embedded archive is played in place, without

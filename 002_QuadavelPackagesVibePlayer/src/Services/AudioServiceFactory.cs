@@ -1,8 +1,7 @@
 namespace Quadavel.Packages.Vibe.Player.Services;
 
 /// <summary>
-/// Chooses the audio service of the platform
-/// (`build/player-console.mdc`, `ideas/research/dry-audio.md`):
+/// Chooses the audio service of the platform:
 /// a wasm player plays through its own audio runtime, a
 /// console creates OpenAL, and a platform without a device
 /// plays silent instead of failing.

@@ -2,8 +2,7 @@ namespace Quadavel.Packages.Vibe.Player.Services;
 
 /// <summary>
 /// A logger that writes to the console, for the diagnostics
-/// runner that has no window
-/// (`build/player-console.mdc`).
+/// runner that has no window.
 /// </summary>
 internal class ConsoleLogService : ILogService
 {

@@ -23,8 +23,7 @@ public class FileSystemDataProvider : IDataProvider
 
     /// <summary>
     /// The folder of the executable, which makes an assets
-    /// folder next to the binary the default source
-    /// (`build/player-console.mdc`).
+    /// folder next to the binary the default source.
     /// </summary>
     internal static string GetExecutableDirectory()
     {

@@ -1,7 +1,7 @@
 namespace Quadavel.Packages.Vibe.Player.Services;
 
 /// <summary>
-/// Freezes time (`ideas/research/conditional-branching.md`):
+/// Freezes time:
 /// every moment shows the same still frame, and time does
 /// not move on.
 /// </summary>

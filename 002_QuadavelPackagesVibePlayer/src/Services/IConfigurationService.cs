@@ -2,8 +2,7 @@ namespace Quadavel.Packages.Vibe.Player.Services;
 
 /// <summary>
 /// The session's environment, read once at the Program
-/// assembly boundary and threaded from there
-/// (`ideas/requirements/environment-decoupling.md`): the
+/// assembly boundary and threaded from there: the
 /// service layer itself reads no `Environment.GetEnvironmentVariable`.
 /// </summary>
 public interface IConfigurationService

@@ -3,8 +3,7 @@ namespace Quadavel.Packages.Vibe.Player.Services;
 /// <summary>
 /// Carries the per-operator `Process` wallclock measured by the
 /// runtime executor and consumed by the built-in executor so
-/// that the modeler can show what each step of a patch cost
-/// (`ideas/requirements/operator-profiling.md`).
+/// that the modeler can show what each step of a patch cost.
 /// </summary>
 internal readonly record struct OperatorExecutionTiming(
     string Label,

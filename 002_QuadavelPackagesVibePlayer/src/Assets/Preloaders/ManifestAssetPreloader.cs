@@ -43,7 +43,7 @@ public sealed class ManifestAssetPreloader<TEntry> : IAssetPreloader
         await owned.ForEachAsync(entry => LoadOneAsync(entry, loadingContext, progress), 6);
     }
 
-    private async Task LoadOneAsync(TEntry entry, LoadingContext ctx, LoadingProgress progress)
+    private async Task LoadOneAsync(TEntry entry, LoadingContext context, LoadingProgress progress)
     {
         // A failure is logged and swallowed so the other entries keep loading. The failed asset is
         // never registered, and no progress is reported for it.
@@ -54,7 +54,7 @@ public sealed class ManifestAssetPreloader<TEntry> : IAssetPreloader
             float desiredFontPointSize = entry is FontEntry fontEntry
                 ? (float)fontEntry.Metadata.Size
                 : 16f;
-            var asset = await _loader.LoadAsync(entry.Key, entry.Artifacts, ctx, desiredFontPointSize);
+            var asset = await _loader.LoadAsync(entry.Key, entry.Artifacts, context, desiredFontPointSize);
             _lookup.Add(entry.Key, asset, _loader);
             progress.AssetRead(entry);
         }

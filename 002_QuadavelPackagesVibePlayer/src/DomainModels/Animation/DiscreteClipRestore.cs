@@ -29,7 +29,6 @@ public static class DiscreteClipRestore
         var setMethod = clipType.GetMethod(nameof(DiscreteClip<int>.Set))!;
         foreach (var key in keys)
         {
-            var time = key.TimeSeconds;
             var valueJson = key.ValueJson;
             var value = TryParseValue(valueType, valueJson);
             // Null is the only failure signal. A parsed bool or enum is boxed, and string text is
@@ -37,7 +36,7 @@ public static class DiscreteClipRestore
             if (value is not null)
                 setMethod.Invoke(clip, new object?[]
                 {
-                    time,
+                    key.TimeSeconds,
                     value
                 });
             else onDroppedValue?.Invoke(valueJson);

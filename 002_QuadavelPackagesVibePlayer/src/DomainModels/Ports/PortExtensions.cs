@@ -14,7 +14,7 @@ public static class PortExtensions
         foreach (Link link in port.ReadLinks.ToArray())
         {
             port.RemoveLink(link);
-            link.GetPartnerPartFor(in port)?.RemoveLink(link);
+            link.GetPartnerPortFor(in port)?.RemoveLink(link);
         }
     }
 }

@@ -82,8 +82,8 @@ public sealed class TriggerPort : Port
 
             if (Direction == PortDirection.Out)
                 foreach (var link in Links)
-                    if (link.InPort is TriggerPort intPort)
-                        intPort.AcceptIncomingDataFrom(this);
+                    if (link.InPort is TriggerPort inPort)
+                        inPort.AcceptIncomingDataFrom(this);
         }
         finally
         {

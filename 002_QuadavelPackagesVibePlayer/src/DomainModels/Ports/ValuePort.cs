@@ -17,19 +17,19 @@ public partial class ValuePort<TValue>
         get => _value;
         set
         {
-            var value1 = value;
+            var coerced = value;
             foreach (var constraint in _constraints)
-                value1 = constraint.Coerce(value1);
-            if (System.Collections.Generic.EqualityComparer<TValue>.Default.Equals(_value, value1))
+                coerced = constraint.Coerce(coerced);
+            if (System.Collections.Generic.EqualityComparer<TValue>.Default.Equals(_value, coerced))
                 return;
 
 
             var cancel = false;
-            OnValueChanging(in _value, in value1, ref cancel);
+            OnValueChanging(in _value, in coerced, ref cancel);
             if (cancel)
                 return;
 
-            _value = value1;
+            _value = coerced;
 #if DEBUG
             WasChangedThisFrame = true;
 #endif
@@ -233,8 +233,7 @@ public partial class ValuePort<TValue> : SerializablePort
     {
         if (Direction == PortDirection.In)
         {
-            Port outPort = link.OutPort;
-            AcceptDataFrom(outPort);
+            AcceptDataFrom(link.OutPort);
         }
     }
 

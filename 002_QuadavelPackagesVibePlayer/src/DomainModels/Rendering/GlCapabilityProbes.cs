@@ -78,8 +78,8 @@ internal sealed class GlCapabilityProbes
         // attached.
         if (log.Length > 0)
         {
-            ShaderCompiler.CleanupProbeShaders(_gl, writerProgram, writerVertexShader, writerFragmentShader);
-            ShaderCompiler.CleanupProbeShaders(_gl, downsampleProgram, downsampleVertexShader, downsampleFragmentShader);
+            ShaderCompiler.DeleteShaderObjects(_gl, writerProgram, writerVertexShader, writerFragmentShader);
+            ShaderCompiler.DeleteShaderObjects(_gl, downsampleProgram, downsampleVertexShader, downsampleFragmentShader);
             return new FloatRenderTargetProbeResult(false, actualFormat != requestedFormat, requestedFormat.ToString(), actualFormat.ToString(), log.ToString().TrimEnd());
         }
 
@@ -94,8 +94,8 @@ internal sealed class GlCapabilityProbes
         if (writerLinked == 0)
         {
             var info = ShaderCompiler.GetProgramInfoLog(_gl, writerProgram);
-            ShaderCompiler.CleanupProbeShaders(_gl, writerProgram, writerVertexShader, writerFragmentShader);
-            ShaderCompiler.CleanupProbeShaders(_gl, downsampleProgram, downsampleVertexShader, downsampleFragmentShader);
+            ShaderCompiler.DeleteShaderObjects(_gl, writerProgram, writerVertexShader, writerFragmentShader);
+            ShaderCompiler.DeleteShaderObjects(_gl, downsampleProgram, downsampleVertexShader, downsampleFragmentShader);
             return new FloatRenderTargetProbeResult(false, actualFormat != requestedFormat, requestedFormat.ToString(), actualFormat.ToString(), "Link: " + info);
         }
 
@@ -108,8 +108,8 @@ internal sealed class GlCapabilityProbes
         if (downsampleLinked == 0)
         {
             var info = ShaderCompiler.GetProgramInfoLog(_gl, downsampleProgram);
-            ShaderCompiler.CleanupProbeShaders(_gl, writerProgram, writerVertexShader, writerFragmentShader);
-            ShaderCompiler.CleanupProbeShaders(_gl, downsampleProgram, downsampleVertexShader, downsampleFragmentShader);
+            ShaderCompiler.DeleteShaderObjects(_gl, writerProgram, writerVertexShader, writerFragmentShader);
+            ShaderCompiler.DeleteShaderObjects(_gl, downsampleProgram, downsampleVertexShader, downsampleFragmentShader);
             return new FloatRenderTargetProbeResult(false, actualFormat != requestedFormat, requestedFormat.ToString(), actualFormat.ToString(), "Link: " + info);
         }
 
@@ -283,7 +283,7 @@ internal sealed class GlCapabilityProbes
             if (linked == 0)
                 log.Append("Link: ").Append(ShaderCompiler.GetProgramInfoLog(_gl, program));
         }
-        ShaderCompiler.CleanupProbeShaders(_gl, program, vertexShader, fragmentShader);
+        ShaderCompiler.DeleteShaderObjects(_gl, program, vertexShader, fragmentShader);
         return new Es3ProbeResult(log.Length == 0, "330 core", log.ToString().TrimEnd());
     }
 

@@ -68,7 +68,7 @@ internal static class ShaderCompiler
     /// Zero handles are skipped, so this can be called with whichever of the three objects were
     /// created.
     /// </summary>
-    internal static void CleanupProbeShaders(GL gl, uint program, uint vert, uint frag)
+    internal static void DeleteShaderObjects(GL gl, uint program, uint vert, uint frag)
     {
         if (vert != 0) gl.DeleteShader(vert);
         if (frag != 0) gl.DeleteShader(frag);

@@ -228,7 +228,7 @@ public sealed class SilkNetRenderContext : IRenderContext, IDisposable
 
             if (errors.Length > 0)
             {
-                ShaderCompiler.CleanupProbeShaders(_gl, program, vs, fs);
+                ShaderCompiler.DeleteShaderObjects(_gl, program, vs, fs);
                 ReportShaderFailure(id, errors, onCompiled);
                 return;
             }
@@ -254,7 +254,7 @@ public sealed class SilkNetRenderContext : IRenderContext, IDisposable
                     log,
                     vertexShader.InjectedVersionLine,
                     fragmentShader.InjectedVersionLine));
-                ShaderCompiler.CleanupProbeShaders(_gl, program, vs, fs);
+                ShaderCompiler.DeleteShaderObjects(_gl, program, vs, fs);
                 ReportShaderFailure(id, errors, onCompiled);
                 return;
             }

@@ -375,7 +375,7 @@ void main() { sceneMain(); fragColor.rgb *= u_gain; }"
         /// Maps the readable name (everything before the last '_', i.e. before the hash) to the
         /// hashed id. Base names must be unique, or ToDictionary throws while the type initialises.
         /// </summary>
-        private static readonly Dictionary<string, string> Sh = AllShaders
+        private static readonly Dictionary<string, string> ShaderIds = AllShaders
             .ToDictionary(s => s.id.Substring(0, s.id.LastIndexOf('_')), s => s.id);
 
         #endregion
@@ -387,31 +387,31 @@ void main() { sceneMain(); fragColor.rgb *= u_gain; }"
         /// when the line or word is not found. The section code below assumes these cues rise in
         /// the order listed.
         /// </summary>
-        private static readonly float CueBars = W("Raster bars", "Raster", 22.8f);
-        private static readonly float CueScreen = W("Raster bars", "screen", 24.18f);
-        private static readonly float CueCracktro = W("Coolest", "Coolest", 24.64f);
-        private static readonly float CueSing = W("Hacking", "sing", 27.86f);
-        private static readonly float CueCopper = W("Copper", "Copper", 49.32f);
-        private static readonly float CueTracker = W("Tracker", "Tracker", 52.8f);
-        private static readonly float CueBreakbeats = W("Breakbeats", "Breakbeats", 54.64f);
-        private static readonly float CuePaula = W("Paula", "Paula", 56.46f);
-        private static readonly float CueShowing = W("Showing", "Showing", 58.2f);
-        private static readonly float CueSoftware = W("Software", "Software", 79.28f);
-        private static readonly float CueFour = W("Four kilobytes", "Four", 80.96f);
-        private static readonly float CueShading = W("Shading", "Shading", 82.88f);
-        private static readonly float CueFlat = W("Flat", "Flat", 84.44f);
-        private static readonly float CueWinning = W("Winning", "Winning", 86.68f);
-        private static readonly float CueAlgorithms = W("Now algorithms", "Now", 122.28f);
-        private static readonly float CueWay = W("Machine", "way", 126.8f);
-        private static readonly float CueAssembly = W("No more", "assembly", 128.98f);
-        private static readonly float CueCode = W("The code", "The", 132.12f);
-        private static readonly float CueSmarter = W("Smarter now", "Smarter", 134.44f);
-        private static readonly float CueSmarterNow = W("Smarter now", "now", 135.52f);
-        private static readonly float CueWas = W("Was synthesized", "Was", 154.66f);
-        private static readonly float CueAnAI = W("An AI", "An", 158.2f);
-        private static readonly float CueNowBack = W("Now back", "Now", 161.74f);
-        private static readonly float CueBack = W("Back to single", "Back", 164.44f);
-        private static readonly float CueBeeps = W("Back to single", "beeps", 166.23f);
+        private static readonly float CueBars = WordStart("Raster bars", "Raster", 22.8f);
+        private static readonly float CueScreen = WordStart("Raster bars", "screen", 24.18f);
+        private static readonly float CueCracktro = WordStart("Coolest", "Coolest", 24.64f);
+        private static readonly float CueSing = WordStart("Hacking", "sing", 27.86f);
+        private static readonly float CueCopper = WordStart("Copper", "Copper", 49.32f);
+        private static readonly float CueTracker = WordStart("Tracker", "Tracker", 52.8f);
+        private static readonly float CueBreakbeats = WordStart("Breakbeats", "Breakbeats", 54.64f);
+        private static readonly float CuePaula = WordStart("Paula", "Paula", 56.46f);
+        private static readonly float CueShowing = WordStart("Showing", "Showing", 58.2f);
+        private static readonly float CueSoftware = WordStart("Software", "Software", 79.28f);
+        private static readonly float CueFour = WordStart("Four kilobytes", "Four", 80.96f);
+        private static readonly float CueShading = WordStart("Shading", "Shading", 82.88f);
+        private static readonly float CueFlat = WordStart("Flat", "Flat", 84.44f);
+        private static readonly float CueWinning = WordStart("Winning", "Winning", 86.68f);
+        private static readonly float CueAlgorithms = WordStart("Now algorithms", "Now", 122.28f);
+        private static readonly float CueWay = WordStart("Machine", "way", 126.8f);
+        private static readonly float CueAssembly = WordStart("No more", "assembly", 128.98f);
+        private static readonly float CueCode = WordStart("The code", "The", 132.12f);
+        private static readonly float CueSmarter = WordStart("Smarter now", "Smarter", 134.44f);
+        private static readonly float CueSmarterNow = WordStart("Smarter now", "now", 135.52f);
+        private static readonly float CueWas = WordStart("Was synthesized", "Was", 154.66f);
+        private static readonly float CueAnAI = WordStart("An AI", "An", 158.2f);
+        private static readonly float CueNowBack = WordStart("Now back", "Now", 161.74f);
+        private static readonly float CueBack = WordStart("Back to single", "Back", 164.44f);
+        private static readonly float CueBeeps = WordStart("Back to single", "beeps", 166.23f);
 
         /// <summary>
         /// Finds the nth line (counting from 0) whose text starts with lineStart, ordinal and
@@ -419,7 +419,7 @@ void main() { sceneMain(); fragColor.rgb *= u_gain; }"
         /// lacks the word, the search stops there and the fallback is returned; later matching
         /// lines are not tried.
         /// </summary>
-        private static float W(string lineStart, string word, float fallback, int nth = 0)
+        private static float WordStart(string lineStart, string word, float fallback, int nth = 0)
         {
             foreach (var l in RmSong.Lines)
             {
@@ -496,7 +496,7 @@ void main() { sceneMain(); fragColor.rgb *= u_gain; }"
             {
                 ctx.BindFramebuffer("rm2_fbo_scene", "rm2_scene");
                 ctx.SetViewport(_w, _h);
-                ctx.Clear(new Vector4(0, 0, 0, 1));
+                ctx.Clear(Black);
                 ctx.PushBlendMode(BlendMode.Normal);
                 try
                 {
@@ -601,11 +601,10 @@ void main() { sceneMain(); fragColor.rgb *= u_gain; }"
             ctx.UploadMesh("rm2_quad", Quad, 4);
             foreach (var (id, vs, fs) in AllShaders)
             {
-                string sid = id;
                 // The callback records an id once the context reports the shader ready. Render
                 // lists every id still missing.
-                ctx.UseShader(sid, vs, fs,
-                    _ => _compiled.Add(sid));
+                ctx.UseShader(id, vs, fs,
+                    _ => _compiled.Add(id));
             }
 
             // Targets are reallocated only when the frame size changes. _rtW and _rtH start at 0,
@@ -695,7 +694,7 @@ void main() { sceneMain(); fragColor.rgb *= u_gain; }"
         {
             // A caller's own u_rect is kept; otherwise the quad covers the whole NDC square.
             u.TryAdd("u_rect", new Vector4(-1, -1, 2, 2));
-            _ctx.DrawMesh("rm2_quad", Sh[shader], u);
+            _ctx.DrawMesh("rm2_quad", ShaderIds[shader], u);
         }
 
         private void Scene(
@@ -715,7 +714,7 @@ void main() { sceneMain(); fragColor.rgb *= u_gain; }"
                 1 - (pr.Y + pr.W) / _h * 2,
                 pr.Z / _w * 2,
                 pr.W / _h * 2);
-            _ctx.DrawMesh("rm2_quad", Sh["rm_s" + id], new Dictionary<string, object?>
+            _ctx.DrawMesh("rm2_quad", ShaderIds["rm_s" + id], new Dictionary<string, object?>
             {
                 ["u_rect"] = ndc,
                 ["u_uvr"] = uvr ?? new Vector4(0, 0, 1, 1),
@@ -753,7 +752,7 @@ void main() { sceneMain(); fragColor.rgb *= u_gain; }"
             _ctx.UpdateMesh(mesh, data);
             _batch.Clear();
             _ctx.BindTextureUnit(f.TextureKey, 0);
-            _ctx.DrawMesh(mesh, Sh["rm_text"], new Dictionary<string, object?>
+            _ctx.DrawMesh(mesh, ShaderIds["rm_text"], new Dictionary<string, object?>
             {
                 ["u_tex"] = 0,
                 ["u_channel"] = f.ChannelMask,
@@ -1114,7 +1113,7 @@ void main() { sceneMain(); fragColor.rgb *= u_gain; }"
 
         #endregion
 
-        #region 1 — Raster bars, screens, the cracktro
+        #region Verse 1 — Raster bars, screens, the cracktro
 
         private void Verse1()
         {

@@ -36,7 +36,7 @@ namespace Quadavel.Packages.Vibe.Player.DomainModels.Operators.Shader
             if (string.IsNullOrWhiteSpace(source))
                 return Array.Empty<UniformInfo>();
 
-            // 1. Strip out block comments and whole-line comments
+            // Strip out block comments and whole-line comments
             string cleanSource = StripFullComments(source);
             string[] lines = cleanSource.Split('\n');
 
@@ -70,10 +70,10 @@ namespace Quadavel.Packages.Vibe.Player.DomainModels.Operators.Shader
         {
             // Each block comment becomes a space so the tokens on either side stay apart.
             // Singleline lets one comment span several lines.
-            var lines = System.Text.RegularExpressions.Regex.Replace(source, @"/\*.*?\*/", " ", System.Text.RegularExpressions.RegexOptions.Singleline);
+            var noBlock = System.Text.RegularExpressions.Regex.Replace(source, @"/\*.*?\*/", " ", System.Text.RegularExpressions.RegexOptions.Singleline);
             
             // Also handle line comments starting at beginning of line
-            var cleanLines = lines.Split('\n').Select(l => l.TrimStart().StartsWith("//") ? "" : l);
+            var cleanLines = noBlock.Split('\n').Select(l => l.TrimStart().StartsWith("//") ? "" : l);
             return string.Join("\n", cleanLines);
         }
 

@@ -251,7 +251,7 @@ public sealed class ShaderToTextureOperator : TriggerableOperator, IPrewarmable,
             _cachedHeight = h;
 
             return;
-        };
+        }
 
         // With an unchanged size but a different attachment count, surplus attachments are
         // deleted, for example index 1 when going from 2 to 1.

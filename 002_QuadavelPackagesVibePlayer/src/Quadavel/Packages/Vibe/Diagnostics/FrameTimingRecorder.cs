@@ -12,7 +12,6 @@ sealed class FrameTimingRecorder(FrameStats frames)
 {
 	private const int ProfileFrames = 60;
 
-	private FrameStats frames = frames;
 	private ExecutionTimingAggregate? _aggregate;
 	private FrameSummary _before;
 	private int _collectionsAtStart;

@@ -76,7 +76,7 @@ internal sealed class StatsOverlay
 
     private void DrawGraph(ImDrawListPtr drawList, Vec2 origin, float scale)
     {
-        float floor = origin.Y + 48.0f * scale;
+        float floor = origin.Y + GraphHeight * scale;
         for (int column = 0; column < frames.Count; column++)
         {
             float intervalMs = frames[column].IntervalMs;
@@ -108,9 +108,7 @@ internal sealed class StatsOverlay
         }
         else
         {
-            ImGuiIOPtr io = ImGui.GetIO();
-            ImFontAtlasPtr fonts = io.Fonts;
-            font = fonts.AddFontDefaultVector();
+            font = ImGui.GetIO().Fonts.AddFontDefaultVector();
             _font = font;
         }
 

@@ -10,13 +10,13 @@ namespace System.Text.RegularExpressions.Generated
     /// <summary>Custom Regex derived type for pattern ^[ \t]*#[ \t]*version\b[^\r\n]*.</summary>
     [GeneratedCode("System.Text.RegularExpressions.Generator", "11.0.15.3018")]
     [SkipLocalsInit]
-    internal sealed class FwfExtensionDirectiveRegex : Regex
+    internal sealed class GlslVersionLineRegex : Regex
     {
         /// <summary>Cached, thread-safe singleton instance.</summary>
-        internal static readonly FwfExtensionDirectiveRegex Instance = new FwfExtensionDirectiveRegex();
+        internal static readonly GlslVersionLineRegex Instance = new GlslVersionLineRegex();
 
         /// <summary>Initializes the instance.</summary>
-        private FwfExtensionDirectiveRegex()
+        private GlslVersionLineRegex()
         {
             pattern = "^[ \\t]*#[ \\t]*version\\b[^\\r\\n]*";
             roptions = RegexOptions.Multiline;
